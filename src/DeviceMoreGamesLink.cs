@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class DeviceMoreGamesLink {
+	public DeviceManager.DevicePlatform platform;
+	public string link;
+}
