@@ -8,6 +8,7 @@ public class AppManager : MonoBehaviour {
 	public bool testForInternet = true;
 	public int testForInternetCount = 5; // how many times to test for internet before giving up
 	public int testForInternetDelay = 3; // the time between trying to test for internet connection
+	public string testForInternetAddress = "74.125.79.99";	// google's ip
 	public bool autoGarbageCollect = false;
 	public int garbageCollectFrameInterval = 60;
 
@@ -140,7 +141,7 @@ public class AppManager : MonoBehaviour {
 		// Every path breaks after one ping, so this loop runs only once per attempt.
 		while(true) 
 		{
-			Ping testPing = new Ping("74.125.79.99");	// google's ip
+			Ping testPing = new Ping(testForInternetAddress);
 			timeTaken = 0;
 			
 			// Ping until its done, or it times out after 2 seconds.	

@@ -907,7 +907,7 @@ public class GameController : GameManager
 		arrow.transform.rotation = Quaternion.Euler( rotateFrom );
 
 		// Animate it
-		iTween.RotateTo(arrow, iTween.Hash("rotation", rotateTo, "time", arrowAnimateTime, "easetpye", arrowEaseType, "oncomplete", "OnAnimateArrowDone", "oncompletetarget", this.gameObject, "oncompleteparams", new object[] {arrow, rotateTo, rotateFrom}));
+		iTween.RotateTo(arrow, iTween.Hash("rotation", rotateTo, "time", arrowAnimateTime, "easetype", arrowEaseType, "oncomplete", "OnAnimateArrowDone", "oncompletetarget", this.gameObject, "oncompleteparams", new object[] {arrow, rotateTo, rotateFrom}));
 	}
 
 	// Called when animate arrow is done

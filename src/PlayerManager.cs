@@ -220,6 +220,8 @@ public class PlayerManager : MonoBehaviour {
 		string lastLoginString = PlayerPrefs.GetString("lastLogin", "");
 		// With no stored lastLogin it counts as now, so the first run gets no bonus.
 		lastLogin =  (lastLoginString.Length > 0)? dateTimeFromString(lastLoginString) : System.DateTime.Now;
+		if (lastLoginString.Length == 0)
+			recordLogin(lastLogin);
 	}
 
 	public virtual void save()

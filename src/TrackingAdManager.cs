@@ -83,12 +83,12 @@ public class TrackingAdManager : MonoBehaviour
         return format;
     }
 
-	public void trackBasicEvent(string eventName, bool isTimed) 
+	public void trackBasicEvent(string eventName, bool isTimed = false) 
 	{
 
     }
 
-	public void trackEventWithParams(string eventName, Dictionary<string, string> eventParms, bool isTimed) 
+	public void trackEventWithParams(string eventName, Dictionary<string, string> eventParms, bool isTimed = false) 
 	{
 
     }

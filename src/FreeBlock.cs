@@ -1,0 +1,50 @@
+using UnityEngine;
+
+// A block that falls with the tilts, only along gravity unless unlocked
+[RequireComponent (typeof (Rigidbody))]
+public class FreeBlock : MonoBehaviour
+{
+	private Vector3 _recPos = Vector3.zero;
+
+	private void Awake()
+	{
+		_recPos = transform.localPosition;
+
+		Lock();
+	}
+
+	private void Start()
+	{
+		EventManager.instance.addEventListener(GameEvent.TILT_COMPLETE_EVENT, gameObject, "OnTiltComplete");
+		EventManager.instance.addEventListener(GameEvent.LEVEL_RESET_EVENT, gameObject, "OnLevelReset");
+	}
+
+	private void OnTiltComplete(GameEvent evt)
+	{
+		Lock();
+	}
+
+	private void OnLevelReset(GameEvent evt)
+	{
+		rigidbody.velocity = Vector3.zero;
+		transform.localPosition = _recPos;
+
+		Lock();
+	}
+
+	// Only fall along gravity
+	public void Lock()
+	{
+		rigidbody.constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
+	}
+
+	public void UnLock()
+	{
+		rigidbody.constraints = RigidbodyConstraints.FreezeRotation;
+	}
+
+	public void ApplyForceInDirection(float amount, Vector3 direction)
+	{
+		rigidbody.AddForce(direction * amount);
+	}
+}
