@@ -1,0 +1,10 @@
+// Stand-in for the UI plug-in's UILabel (a text widget; headless, the text is kept, not drawn).
+using UnityEngine;
+
+public class UILabel : UIWidget
+{
+	public UIFont font;
+	public string text = "";
+	public int lineWidth;
+	public int maxLineCount;
+}
