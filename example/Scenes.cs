@@ -93,7 +93,6 @@ public static partial class Scenes
 		return go;
 	}
 
-	static Size[] Sizes(params Size[] s) { return s; }
 	static readonly Size[] phones = { Size.PhoneSD, Size.PhoneHD, Size.PhoneTall };
 	static readonly Size[] tablets = { Size.TabletSD, Size.TabletHD, Size.CustomSize };
 	#endregion
