@@ -49,7 +49,7 @@ namespace UnityEngine
 			if(clip == null || !Live) return;
 			_playing = true;
 			_end = Now + Duration(clip, pitch);
-			Console.WriteLine("Sound: " + clip.name);
+			Host.Print("Sound: " + clip.name);
 		}
 
 		public void Stop()
@@ -62,7 +62,7 @@ namespace UnityEngine
 		{
 			if(oneShot == null || !Live) return;
 			_oneShotEnd = Math.Max(_oneShotEnd, Now + Duration(oneShot, pitch));
-			Console.WriteLine("Sound: " + oneShot.name);
+			Host.Print("Sound: " + oneShot.name);
 		}
 	}
 }
