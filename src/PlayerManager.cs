@@ -190,7 +190,7 @@ public class PlayerManager : MonoBehaviour {
 		if (useUniquePlayerName)
 		{
 			// Five digits, 10000 to 99998, since the int Range excludes the maximum. The name is
-			// used only when none is stored, and it is kept only after save().
+			// used only when none is stored, and it is stored at once below.
 			string guestName = "Guest" + Random.Range(10000, 99999);
 			playerName = PlayerPrefs.GetString("playerName", (Application.isEditor)? "EditorPlayer" : guestName);
 			
@@ -215,6 +215,7 @@ public class PlayerManager : MonoBehaviour {
 			isGuest = false;
 		}
 		
+		PlayerPrefs.SetString("playerName", playerName);
 		playerId = PlayerPrefs.GetString("playerId", "0");
 
 		string lastLoginString = PlayerPrefs.GetString("lastLogin", "");

@@ -9,10 +9,7 @@ using UnityEngine;
 // keys are ignored. A new Move/Shake, Rotate, Scale or Fade tween stops the running one of the same group on that
 // object; ValueTo tweens never stop each other. Time 0 completes at the object's next Update.
 public class iTween : MonoBehaviour {
-	// linear, then for each family: In, Out, InOut (Ease relies on this order).
-	public enum EaseType { linear, easeInQuad, easeOutQuad, easeInOutQuad, easeInCubic, easeOutCubic, easeInOutCubic,
-		easeInQuart, easeOutQuart, easeInOutQuart, easeInQuint, easeOutQuint, easeInOutQuint, easeInSine, easeOutSine,
-		easeInOutSine, easeInExpo, easeOutExpo, easeInOutExpo, easeInCirc, easeOutCirc, easeInOutCirc }
+	public enum EaseType { linear, easeInOutQuad, easeOutExpo }
 	public const EaseType defaultEaseType = EaseType.easeOutExpo;
 
 	enum Kind { Move, Rotate, RotateAdd, Scale, Value, Fade, Shake }
@@ -63,7 +60,7 @@ public class iTween : MonoBehaviour {
 		t.time = Num(a["time"], 1);
 		t.delay = Num(a["delay"], 0);
 		object ez = a["easetype"];
-		t.ease = ez is EaseType ? (EaseType)ez : ez is string ? (EaseType)Enum.Parse(typeof(EaseType), (string)ez, true) : defaultEaseType;
+		t.ease = ez is EaseType ? (EaseType)ez : defaultEaseType;
 		t.local = a["islocal"] is bool && (bool)a["islocal"];
 		t.space = a["space"] is Space ? (Space)a["space"] : Space.Self;
 	}
@@ -164,22 +161,9 @@ public class iTween : MonoBehaviour {
 	}
 
 	static float Ease(EaseType e, float t) {
-		if (e == EaseType.linear) return t;
-		int family = ((int)e - 1) / 3, mode = ((int)e - 1) % 3;
-		if (mode == 0) return In(family, t);
-		if (mode == 1) return 1 - In(family, 1 - t);
-		return t < 0.5f ? In(family, 2 * t) / 2 : 1 - In(family, 2 - 2 * t) / 2;
-	}
-
-	static float In(int family, float t) {
-		switch (family) {
-		case 0: return t * t;
-		case 1: return t * t * t;
-		case 2: return t * t * t * t;
-		case 3: return t * t * t * t * t;
-		case 4: return 1 - Mathf.Cos(t * Mathf.PI / 2);
-		case 5: return t <= 0 ? 0 : Mathf.Pow(2, 10 * (t - 1));
-		default: return 1 - Mathf.Sqrt(Mathf.Max(0, 1 - t * t));
-		}
+		if (e == EaseType.easeInOutQuad) return t < 0.5f ? 2 * t * t : 1 - 2 * (1 - t) * (1 - t);
+		if (e != EaseType.easeOutExpo) return t;
+		float u = 1 - t;
+		return u <= 0 ? 1 : 1 - Mathf.Pow(2, 10 * (u - 1));
 	}
 }

@@ -11,8 +11,6 @@ public class UIGrid : MonoBehaviour
 	public float cellHeight = 200f;
 	// Cells in a line before the next line starts; 0 = one line.
 	public int maxPerLine = 0;
-	// Children are placed in name order when set, else in child order.
-	public bool sorted = true;
 
 	void Start()
 	{
@@ -27,7 +25,8 @@ public class UIGrid : MonoBehaviour
 			Transform t = transform.GetChild(i);
 			if (t.gameObject.activeSelf) items.Add(t);
 		}
-		if (sorted) items.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
+		// Placed in name order.
+		items.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
 
 		int index = 0, line = 0;
 		foreach (Transform t in items)

@@ -1,5 +1,4 @@
 // Stand-in for the UI plug-in's UILabel (a text widget; headless, the text is kept, not drawn).
-using UnityEngine;
 
 public class UILabel : UIWidget
 {

@@ -13,15 +13,12 @@ namespace UnityEngine
 			this.name = name;
 			_length = Math.Max(0f, length);
 		}
-
-		// A silent placeholder clip of the given length in seconds.
-		public static AudioClip Create(string name, float length) { return new AudioClip(name, length); }
 	}
 
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public bool loop, mute;
+		public bool loop;
 		public float volume = 1f, pitch = 1f;
 		public int priority = 128;
 
@@ -58,7 +55,7 @@ namespace UnityEngine
 			_oneShotEnd = -1f;
 		}
 
-		public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f)
+		public void PlayOneShot(AudioClip oneShot)
 		{
 			if(oneShot == null || !Live) return;
 			_oneShotEnd = Math.Max(_oneShotEnd, Now + Duration(oneShot, pitch));

@@ -8,20 +8,18 @@ namespace UnityEngine
 	// Simulated time: the host steps it one frame at a time, no waiting on the clock.
 	public static class Time
 	{
-		internal static double t, ut, dt, udt; // scaled and unscaled time since start, and the last step of each
+		internal static double t, ut, dt; // scaled and unscaled time since start, and the last scaled step
 		static float scale = 1f;
 		static int frames;
 
 		public static float time { get { return (float)t; } }
 		public static float deltaTime { get { return (float)dt; } }
-		public static float unscaledTime { get { return (float)ut; } }
-		public static float unscaledDeltaTime { get { return (float)udt; } }
 		public static float realtimeSinceStartup { get { return (float)ut; } }
 		public static int frameCount { get { return frames; } }
 		public static float timeScale { get { return scale; } set { scale = Math.Max(0f, value); } }
 
-		internal static void Step(double step) { frames++; udt = step; ut += step; dt = step * scale; t += dt; }
-		internal static void Reset() { t = ut = dt = udt = 0; scale = 1f; frames = 0; }
+		internal static void Step(double step) { frames++; ut += step; dt = step * scale; t += dt; }
+		internal static void Reset() { t = ut = dt = 0; scale = 1f; frames = 0; }
 	}
 
 	public static class Application
@@ -32,15 +30,13 @@ namespace UnityEngine
 		public static bool isPlaying { get { return true; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static SystemLanguage systemLanguage { get { return Host.systemLanguage; } }
-		public static int targetFrameRate { get; set; } = -1;
+		public static int targetFrameRate { set { } }
 
 		// Takes effect at the end of the frame.
 		public static void LoadLevel(string name) { LoadLevel(Index(name)); }
 		public static void LoadLevel(int index) { if(Valid(index)) Host.pendingLevel = index; }
 		public static void LoadLevelAdditive(string name) { LoadLevelAdditiveAsync(name); }
-		public static void LoadLevelAdditive(int index) { Additive(index); }
 		public static AsyncOperation LoadLevelAdditiveAsync(string name) { return Additive(Index(name)); }
-		public static AsyncOperation LoadLevelAdditiveAsync(int index) { return Additive(index); }
 		static AsyncOperation Additive(int index)
 		{
 			var op = new AsyncOperation();
@@ -63,14 +59,13 @@ namespace UnityEngine
 		// Prints the address; opens nothing.
 		public static void OpenURL(string url) { Host.Print("OpenURL: " + url); }
 
-		internal static void Reset() { loadedLevel = 0; loadedLevelName = ""; targetFrameRate = -1; QualitySettings.level = 3; }
+		internal static void Reset() { loadedLevel = 0; loadedLevelName = ""; QualitySettings.level = 3; }
 	}
 
 	public static class Screen
 	{
 		public static int width { get { return Host.screenWidth; } }
 		public static int height { get { return Host.screenHeight; } }
-		public static void SetResolution(int width, int height, bool fullscreen) { Host.screenWidth = width; Host.screenHeight = height; }
 	}
 
 	public static class SystemInfo
@@ -86,25 +81,13 @@ namespace UnityEngine
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) { level = index; }
 	}
 
-	public enum RuntimePlatform
-	{
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, OSXDashboardPlayer = 4, WindowsWebPlayer = 5,
-		WindowsEditor = 7, IPhonePlayer = 8, XBOX360 = 10, PS3 = 9, Android = 11, NaCl = 12, LinuxPlayer = 13,
-		FlashPlayer = 15, MetroPlayerX86 = 18, MetroPlayerX64 = 19, MetroPlayerARM = 20, WP8Player = 21, BB10Player = 22
-	}
+	public enum RuntimePlatform { Android = 11, WP8Player = 21 }
 
-	public enum SystemLanguage
-	{
-		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese,
-		Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian,
-		Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
-		Ukrainian, Vietnamese, Unknown
-	}
+	public enum SystemLanguage { English = 10 }
 
 	public class TextAsset : Object
 	{
 		public string text { get; private set; }
-		public TextAsset() : this("") { }
 		public TextAsset(string text) { this.text = text ?? ""; }
 	}
 
@@ -113,7 +96,6 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, TextAsset> cache = new Dictionary<string, TextAsset>();
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 		// A TextAsset from Resources/PATH.txt beside the program; another type: a live object of that type and name.
 		public static Object Load(string path, Type systemTypeInstance)
 		{

@@ -13,15 +13,7 @@ namespace UnityEngine
 		internal bool didAwake, didStart, isLive;
 
 		// Runs at once up to its first yield; nothing starts on an inactive object.
-		public Coroutine StartCoroutine(IEnumerator routine) { return Begin(routine, null); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			MethodInfo m = Messages.Find(GetType(), methodName, value != null);
-			if(m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-			return Begin(Messages.Run(this, m, value) as IEnumerator, methodName);
-		}
-		Coroutine Begin(IEnumerator routine, string methodName)
+		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			if(routine == null) return null;
 			if(!gameObject.activeInHierarchy)
@@ -29,14 +21,11 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
 				return null;
 			}
-			var c = new Coroutine(this, routine, methodName);
+			var c = new Coroutine(this, routine);
 			Host.routines.Add(c);
 			c.Step();
 			return c;
 		}
-		public void StopCoroutine(string methodName) { foreach(Coroutine c in Host.routines) if(c.owner == this && c.name == methodName) c.done = true; }
-		public void StopCoroutine(IEnumerator routine) { foreach(Coroutine c in Host.routines) if(c.owner == this && c.root == routine) c.done = true; }
-		public void StopCoroutine(Coroutine routine) { if(routine != null && routine.owner == this) routine.done = true; }
 		public void StopAllCoroutines() { foreach(Coroutine c in Host.routines) if((object)c.owner == this) c.done = true; }
 
 		// Calls the method after time seconds of scaled time (then every repeatRate seconds when given).
@@ -47,10 +36,6 @@ namespace UnityEngine
 		}
 		public void CancelInvoke() { CancelInvoke(null); }
 		public void CancelInvoke(string methodName) { foreach(Invocation i in Host.invokes) if(i.owner == this && (methodName == null || i.name == methodName)) i.done = true; }
-		public bool IsInvoking() { return IsInvoking(null); }
-		public bool IsInvoking(string methodName) { return Host.invokes.Exists(i => !i.done && i.owner == this && (methodName == null || i.name == methodName)); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }
@@ -63,15 +48,12 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1f : 0f; } }
 	}
 
 	// A running coroutine: a stack of enumerators (a yielded IEnumerator runs nested) and what it waits for.
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly MonoBehaviour owner;
-		internal readonly IEnumerator root;
-		internal readonly string name;
 		internal bool done, endOfFrame;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		int wakeFrame;
@@ -79,9 +61,9 @@ namespace UnityEngine
 		AsyncOperation op;
 		Coroutine waitFor;
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string name)
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			this.owner = owner; root = routine; this.name = name;
+			this.owner = owner;
 			stack.Push(routine);
 		}
 

@@ -9,14 +9,12 @@ namespace UnityEngine
 {
 	public static class Host
 	{
-		public const float frameTime = 1f / 60f;
-
 		// ---- settings
 		public static int screenWidth = 768, screenHeight = 1024;
 		public static bool isEditor;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		// The PlayerPrefs file; setting it loads the file (null: kept in memory only).
-		public static string prefsPath { get { return PlayerPrefs.path; } set { PlayerPrefs.Load(value); } }
+		public static string prefsPath { set { PlayerPrefs.Load(value); } }
 		// Every line Debug printed, and every exception a script threw (logged and swallowed, as the engine does).
 		public static readonly List<string> log = new List<string>();
 		public static readonly List<Exception> exceptions = new List<Exception>();

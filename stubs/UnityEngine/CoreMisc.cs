@@ -10,22 +10,16 @@ namespace UnityEngine
 	{
 		static string Text(object message) { return message == null ? "Null" : message.ToString(); }
 		public static void Log(object message) { Host.Print(Text(message)); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Host.Print("Warning: " + Text(message)); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Host.Print("Error: " + Text(message)); }
-		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogException(Exception exception) { Host.LogException(exception); }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f, bool depthTest = true) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f, bool depthTest = true) { }
+		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color)) { }
 	}
 
 	public static class Gizmos
 	{
-		public static Color color { get; set; }
+		public static Color color { set { } }
 		public static void DrawLine(Vector3 from, Vector3 to) { }
 		public static void DrawRay(Vector3 from, Vector3 direction) { }
-		public static void DrawRay(Ray r) { }
 		public static void DrawSphere(Vector3 center, float radius) { }
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
 	}
@@ -36,15 +30,9 @@ namespace UnityEngine
 	public abstract class PropertyAttribute : Attribute { }
 	public sealed class RangeAttribute : PropertyAttribute
 	{
-		public readonly float min, max;
-		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+		public RangeAttribute(float min, float max) { }
 	}
-	public sealed class MultilineAttribute : PropertyAttribute
-	{
-		public readonly int lines;
-		public MultilineAttribute() : this(3) { }
-		public MultilineAttribute(int lines) { this.lines = lines; }
-	}
+	public sealed class MultilineAttribute : PropertyAttribute { }
 	public sealed class HideInInspector : Attribute { }
 	public sealed class SerializeField : Attribute { }
 	public sealed class ExecuteInEditMode : Attribute { }
@@ -52,10 +40,8 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, Inherited = true, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1, m_Type2;
+		public Type m_Type0;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
 	}
 
 	// Sign-in is a platform service that is not rebuilt: the local user is never authenticated.
@@ -65,7 +51,6 @@ namespace UnityEngine
 		{
 			public string userName { get { return "Player"; } }
 			public string id { get { return "0"; } }
-			public bool authenticated { get { return false; } }
 		}
 		static readonly ILocalUser user = new LocalUser();
 		public static ILocalUser localUser { get { return user; } }
@@ -75,19 +60,15 @@ namespace UnityEngine
 	public sealed class Ping
 	{
 		public bool isDone { get; private set; }
-		public int time { get; private set; }
-		public string ip { get; private set; }
 
 		public Ping(string address)
 		{
-			ip = address;
-			time = -1;
 			try
 			{
 				using(var p = new System.Net.NetworkInformation.Ping())
 				{
 					PingReply r = p.Send(address, 300);
-					if(r.Status == IPStatus.Success) { isDone = true; time = (int)r.RoundtripTime; }
+					if(r.Status == IPStatus.Success) isDone = true;
 				}
 			}
 			catch(Exception) { }
@@ -101,13 +82,11 @@ namespace UnityEngine.SocialPlatforms
 	{
 		string userName { get; }
 		string id { get; }
-		bool authenticated { get; }
 	}
 
 	public interface IAchievement
 	{
-		string id { get; set; }
-		double percentCompleted { get; set; }
+		string id { get; }
 		bool completed { get; }
 	}
 }

@@ -33,15 +33,13 @@ namespace UnityEngine
 		// Destruction happens at the end of the frame (or t seconds of scaled time later).
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { if(!IsNull(obj)) Host.pendingDestroys.Add(new KeyValuePair<Object, double>(obj, Time.t + t)); }
-		public static void DestroyImmediate(Object obj) { Host.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target is Component ? ((Component)target).gameObject : null);
 			if(go != null) go.transform.root.gameObject.keep = true;
 		}
 
-		public static Object Instantiate(Object original) { return Cloner.Clone(original, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, new KeyValuePair<Vector3, Quaternion>(position, rotation)); }
+		public static Object Instantiate(Object original) { return Cloner.Clone(original); }
 
 		// Live objects of the type; components and GameObjects only when active in the hierarchy.
 		public static Object[] FindObjectsOfType(Type type)
@@ -51,9 +49,8 @@ namespace UnityEngine
 				if(!o.destroyed && type.IsInstanceOfType(o) && IsActive(o)) list.Add(o);
 			return list.ToArray();
 		}
-		public static Object FindObjectOfType(Type type) { Object[] a = FindObjectsOfType(type); return a.Length > 0 ? a[0] : null; }
 		public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+		public static T FindObjectOfType<T>() where T : Object { Object[] a = FindObjectsOfType(typeof(T)); return a.Length > 0 ? (T)a[0] : null; }
 		static bool IsActive(Object o)
 		{
 			if(o is GameObject) return ((GameObject)o).activeInHierarchy;
@@ -70,7 +67,6 @@ namespace UnityEngine
 		readonly Transform _transform;
 
 		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
@@ -79,9 +75,7 @@ namespace UnityEngine
 			_transform = new Transform();
 			Attach(_transform);
 		}
-		public GameObject(string name, params Type[] components) : this(name) { foreach(Type t in components) AddComponent(t); }
 
-		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return _transform; } }
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy
@@ -94,7 +88,6 @@ namespace UnityEngine
 			active = value;
 			Host.RefreshTree(this);
 		}
-		public bool CompareTag(string t) { return tag == t; }
 
 		internal void Attach(Component c)
 		{
@@ -107,8 +100,7 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			foreach(RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach(Type t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if(t != null && GetComponent(t) == null) AddComponent(t);
+				if(r.m_Type0 != null && GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			Attach(c);
 			MonoBehaviour b = c as MonoBehaviour;
@@ -125,28 +117,10 @@ namespace UnityEngine
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
 		public Component[] GetComponents(Type type) { return components.FindAll(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray(); }
 		public T[] GetComponents<T>() where T : Component { return Array.ConvertAll(GetComponents(typeof(T)), c => (T)c); }
-		// Depth first, this object first; only active objects unless includeInactive.
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			var list = new List<Component>();
-			Collect(type, includeInactive, list);
-			return list.ToArray();
-		}
-		void Collect(Type type, bool includeInactive, List<Component> list)
-		{
-			if(!includeInactive && !activeInHierarchy) return;
-			list.AddRange(GetComponents(type));
-			foreach(Transform c in _transform.children.ToArray()) c.gameObject.Collect(type, includeInactive, list);
-		}
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component { return Array.ConvertAll(GetComponentsInChildren(typeof(T), includeInactive), c => (T)c); }
-		public Component GetComponentInChildren(Type type) { Component[] a = GetComponentsInChildren(type); return a.Length > 0 ? a[0] : null; }
-		public T GetComponentInChildren<T>() where T : Component { return (T)GetComponentInChildren(typeof(T)); }
 
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
 		// Calls the named method (any access, inherited too) on every component; nothing reaches an inactive object.
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
@@ -158,7 +132,6 @@ namespace UnityEngine
 			if(!found && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
 		// An active object by name, or by a path of names separated by '/'.
 		public static GameObject Find(string name)
@@ -181,34 +154,19 @@ namespace UnityEngine
 			foreach(Object o in all.ToArray()) { GameObject g = o as GameObject; if(g != null && !g.destroyed && g.activeInHierarchy && g.tag == tag) list.Add(g); }
 			return list.ToArray();
 		}
-		public static GameObject FindWithTag(string tag) { GameObject[] a = FindGameObjectsWithTag(tag); return a.Length > 0 ? a[0] : null; }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 	}
 
 	public class Component : Object
 	{
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-		public bool CompareTag(string t) { return gameObject.tag == t; }
+		public string tag { get { return gameObject.tag; } }
 
 		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
 		public Collider collider { get { return gameObject.collider; } }
 		public Renderer renderer { get { return gameObject.renderer; } }
-		public Camera camera { get { return gameObject.camera; } }
-		public AudioSource audio { get { return gameObject.audio; } }
 
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
-		public Component[] GetComponents(Type type) { return gameObject.GetComponents(type); }
-		public T[] GetComponents<T>() where T : Component { return gameObject.GetComponents<T>(); }
-		public Component GetComponentInChildren(Type type) { return gameObject.GetComponentInChildren(type); }
-		public T GetComponentInChildren<T>() where T : Component { return gameObject.GetComponentInChildren<T>(); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return gameObject.GetComponentsInChildren(type, includeInactive); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.SendMessage(methodName, value, options); }
-		public void SendMessage(string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, null, options); }
 	}
 
 	public class Behaviour : Component
@@ -233,7 +191,7 @@ namespace UnityEngine
 		static readonly MethodInfo memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-		internal static Object Clone(Object original, KeyValuePair<Vector3, Quaternion>? pose)
+		internal static Object Clone(Object original)
 		{
 			if(original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject ?? (original is Component ? ((Component)original).gameObject : null);
@@ -252,8 +210,8 @@ namespace UnityEngine
 				foreach(var pair in map)
 					if(pair.Key is Component && !(pair.Key is Transform)) CopyFields(pair.Key, pair.Value, map);
 				root.name = src.name + "(Clone)";
-				root.transform.position = pose.HasValue ? pose.Value.Key : src.transform.position;
-				root.transform.rotation = pose.HasValue ? pose.Value.Value : src.transform.rotation;
+				root.transform.position = src.transform.position;
+				root.transform.rotation = src.transform.rotation;
 			}
 			finally { Host.deferDepth--; }
 			Host.FlushDeferred();
@@ -262,7 +220,7 @@ namespace UnityEngine
 
 		static GameObject CopyTree(GameObject src, Transform parent, Dictionary<Object, Object> map)
 		{
-			var go = new GameObject(src.name) { tag = src.tag, layer = src.layer, active = src.active };
+			var go = new GameObject(src.name) { tag = src.tag, active = src.active };
 			map[src] = go;
 			map[src.transform] = go.transform;
 			if(parent != null) go.transform.SetParent(parent, false);

@@ -5,56 +5,32 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-
 	[Flags]
-	public enum RigidbodyConstraints
-	{
-		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-		FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
-	}
+	public enum RigidbodyConstraints { FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotation = 112 }
 
 	public class Rigidbody : Component
 	{
-		// Unity's default fixed time step; ForceMode.Force/Acceleration act over one such step.
+		// Unity's default fixed time step; a force (mass 1) acts over one such step.
 		internal const float fixedDeltaTime = 0.02f;
 		Vector3 _velocity;
-		bool _useGravity = true, _isKinematic, _slept;
+		bool _useGravity = true;
 		internal int restSteps;
-		public float mass = 1f;
-		public float drag;
-		public Vector3 angularVelocity;
-		public bool freezeRotation;
+		internal Vector3 stepPosition; // the pose after the last step: a body moved since (by its transform or a parent's) is awake
+		internal Quaternion stepRotation;
 		public RigidbodyConstraints constraints;
 
 		public Vector3 velocity { get { return _velocity; } set { _velocity = value; WakeUp(); } }
 		public bool useGravity { get { return _useGravity; } set { _useGravity = value; WakeUp(); } }
-		public bool isKinematic { get { return _isKinematic; } set { _isKinematic = value; WakeUp(); } }
-		public Vector3 position { get { return transform.position; } set { transform.position = value; WakeUp(); } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; WakeUp(); } }
-		public void MovePosition(Vector3 p) { position = p; }
 
-		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+		public void AddForce(Vector3 force)
 		{
-			if(_isKinematic) return;
-			float m = mass > 0 ? mass : 1f;
-			switch(mode)
-			{
-				case ForceMode.Force: _velocity += force * (fixedDeltaTime / m); break;
-				case ForceMode.Acceleration: _velocity += force * fixedDeltaTime; break;
-				case ForceMode.Impulse: _velocity += force / m; break;
-				default: _velocity += force; break;
-			}
+			_velocity += force * fixedDeltaTime;
 			WakeUp();
 		}
-		public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddForce(new Vector3(x, y, z), mode); }
 
-		// Asleep when put to sleep, or after two steps without motion and with zero velocity.
-		public bool IsSleeping() { return _slept || (restSteps >= 2 && _velocity.sqrMagnitude == 0f); }
-		public void Sleep() { _slept = true; _velocity = Vector3.zero; angularVelocity = Vector3.zero; }
-		public void WakeUp() { _slept = false; restSteps = 0; }
-		internal bool slept { get { return _slept; } }
+		// Asleep after two steps without motion and with zero velocity.
+		public bool IsSleeping() { return restSteps >= 2 && _velocity.sqrMagnitude == 0f; }
+		public void WakeUp() { restSteps = 0; }
 		internal Vector3 rawVelocity { get { return _velocity; } set { _velocity = value; } }
 	}
 
@@ -76,17 +52,6 @@ namespace UnityEngine
 				}
 				return null;
 			}
-		}
-
-		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-		{
-			hitInfo = new RaycastHit();
-			Physics.Box b;
-			float t; Vector3 n;
-			Vector3 d = ray.direction.normalized;
-			if(!GetBox(out b) || !Physics.RayBox(b, ray.origin, d, out t, out n) || t > maxDistance) return false;
-			hitInfo = new RaycastHit { point = ray.origin + d * t, normal = n, distance = t, collider = this };
-			return true;
 		}
 
 		internal virtual bool GetBox(out Physics.Box box) { box = default(Physics.Box); return false; }
@@ -115,21 +80,10 @@ namespace UnityEngine
 		public Vector3 point, normal;
 		public float distance;
 		public Collider collider;
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-		public Transform transform
-		{
-			get
-			{
-				if(collider == null) return null;
-				Rigidbody rb = collider.attachedRigidbody;
-				return rb != null ? rb.transform : collider.transform;
-			}
-		}
 	}
 
 	public static class Physics
 	{
-		public const int IgnoreRaycastLayer = 4, DefaultRaycastLayers = ~IgnoreRaycastLayer, AllLayers = -1;
 		static readonly Vector3 defaultGravity = new Vector3(0f, -9.81f, 0f);
 		public static Vector3 gravity = defaultGravity;
 
@@ -177,23 +131,13 @@ namespace UnityEngine
 		}
 
 		#region Raycast
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
 		{
-			RaycastHit hit;
-			return Raycast(origin, direction, out hit, maxDistance, layerMask);
-		}
-		public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit hit;
-			return Raycast(ray.origin, ray.direction, out hit, maxDistance, layerMask);
-		}
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
+			return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance);
 		}
 
 		// Nearest hit on any enabled collider (triggers too); a collider holding the origin is skipped.
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
 		{
 			hitInfo = new RaycastHit();
 			Vector3 d = direction.normalized;
@@ -202,7 +146,6 @@ namespace UnityEngine
 			bool found = false;
 			foreach(Part p in Parts())
 			{
-				if(((1 << p.col.gameObject.layer) & layerMask) == 0) continue;
 				float t; Vector3 n;
 				if(!RayBox(p.box, origin, d, out t, out n) || t > best) continue;
 				if(found && t == best) continue;
@@ -266,10 +209,11 @@ namespace UnityEngine
 
 		static void Step(Rigidbody rb, float dt, List<Part> parts)
 		{
-			if(rb.isKinematic || rb.slept) { rb.restSteps++; return; }
+			if(rb.transform.position != rb.stepPosition || rb.transform.rotation != rb.stepRotation) rb.WakeUp();
+			rb.stepPosition = rb.transform.position;
+			rb.stepRotation = rb.transform.rotation;
 			Vector3 v = rb.rawVelocity;
 			if(rb.useGravity) v += gravity * dt;
-			if(rb.drag > 0f) v *= Math.Max(0f, 1f - rb.drag * dt);
 			v = Freeze(v, rb.constraints);
 			Vector3 moved = Vector3.zero;
 			Part own = parts.FirstOrDefault(p => p.col.gameObject == rb.gameObject && !p.col.isTrigger);
@@ -314,7 +258,7 @@ namespace UnityEngine
 			rb.rawVelocity = v;
 			if(moved.x != 0f || moved.y != 0f || moved.z != 0f)
 			{
-				rb.transform.position = rb.transform.position + moved;
+				rb.transform.position = rb.stepPosition = rb.transform.position + moved;
 				rb.restSteps = 0;
 			}
 			else if(v.sqrMagnitude == 0f) rb.restSteps++;

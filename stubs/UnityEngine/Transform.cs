@@ -19,7 +19,7 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return _lp; } set { _lp = value; } }
 		public Quaternion localRotation { get { return _lr; } set { _lr = Quaternion.Normalize(value); } }
 		public Vector3 localScale { get { return _ls; } set { _ls = value; } }
-		public Vector3 localEulerAngles { get { return _lr.eulerAngles; } set { _lr = Quaternion.Euler(value); } }
+		public Vector3 localEulerAngles { get { return _lr.eulerAngles; } }
 
 		public Vector3 position
 		{
@@ -31,17 +31,16 @@ namespace UnityEngine
 			get { return HasParent ? _parent.rotation * _lr : _lr; }
 			set { localRotation = HasParent ? Quaternion.Inverse(_parent.rotation) * value : value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 		// Per-axis product of the scales up the chain (exact when the rotations are multiples of 90 degrees about the scaled axes).
 		public Vector3 lossyScale { get { return HasParent ? Vector3.Scale(_parent.lossyScale, _ls) : _ls; } }
 
-		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-		public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
-		public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
+		public Vector3 right { get { return rotation * Vector3.right; } }
+		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		// ---- hierarchy
 		public Transform parent { get { return _parent; } set { SetParent(value, true); } }
-		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if((object)p != null && p == null) p = null; // a destroyed parent counts as none
@@ -60,22 +59,6 @@ namespace UnityEngine
 		public Transform root { get { Transform t = this; while((object)t._parent != null) t = t._parent; return t; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		public bool IsChildOf(Transform p) { for(Transform t = this; (object)t != null; t = t._parent) if(t == p) return true; return false; }
-		public void DetachChildren() { foreach(Transform c in children.ToArray()) c.SetParent(null, true); }
-		// Name of a direct child, or a path of names separated by '/'.
-		public Transform Find(string name)
-		{
-			Transform cur = this;
-			foreach(string part in name.Split('/'))
-			{
-				Transform next = null;
-				foreach(Transform c in cur.children) if(c.name == part) { next = c; break; }
-				if(next == null) return null;
-				cur = next;
-			}
-			return cur;
-		}
-		public Transform FindChild(string name) { return Find(name); }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		// ---- space conversions (directions: rotation only, no scale)
@@ -84,17 +67,12 @@ namespace UnityEngine
 			Vector3 v = _lp + _lr * Vector3.Scale(_ls, p);
 			return HasParent ? _parent.TransformPoint(v) : v;
 		}
-		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			if(HasParent) p = _parent.InverseTransformPoint(p);
 			return Div(Quaternion.Inverse(_lr) * (p - _lp), _ls);
 		}
-		public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 TransformDirection(float x, float y, float z) { return TransformDirection(new Vector3(x, y, z)); }
 		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-		public Vector3 InverseTransformDirection(float x, float y, float z) { return InverseTransformDirection(new Vector3(x, y, z)); }
 		static Vector3 Div(Vector3 a, Vector3 s) { return new Vector3(s.x != 0 ? a.x / s.x : 0, s.y != 0 ? a.y / s.y : 0, s.z != 0 ? a.z / s.z : 0); }
 
 		// ---- movement
@@ -103,23 +81,7 @@ namespace UnityEngine
 			Quaternion q = Quaternion.Euler(eulers);
 			if(relativeTo == Space.Self) localRotation = _lr * q; else rotation = q * rotation;
 		}
-		public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) { Rotate(new Vector3(x, y, z), relativeTo); }
-		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			if(relativeTo == Space.Self) localRotation = _lr * q; else rotation = q * rotation;
-		}
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
-		public void Translate(Vector3 t, Space relativeTo = Space.Self) { position += relativeTo == Space.Self ? TransformDirection(t) : t; }
-		public void Translate(float x, float y, float z, Space relativeTo = Space.Self) { Translate(new Vector3(x, y, z), relativeTo); }
-		public void Translate(Vector3 t, Transform relativeTo) { position += relativeTo != null ? relativeTo.TransformDirection(t) : t; }
 		public void LookAt(Transform target) { if(target != null) LookAt(target.position, Vector3.up); }
-		public void LookAt(Transform target, Vector3 worldUp) { if(target != null) LookAt(target.position, worldUp); }
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{
