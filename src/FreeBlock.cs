@@ -15,6 +15,8 @@ public class FreeBlock : MonoBehaviour
 
 	private void Start()
 	{
+		// The player block carries a PlayerBlock too: the EventManager keeps one listener per object,
+		// so these handlers share PlayerBlock's names and the message reaches both
 		EventManager.instance.addEventListener(GameEvent.TILT_COMPLETE_EVENT, gameObject, "OnTiltComplete");
 		EventManager.instance.addEventListener(GameEvent.LEVEL_RESET_EVENT, gameObject, "OnLevelReset");
 	}

@@ -15,7 +15,7 @@ public class GUILevel : MonoBehaviour
 
 		LevelProgress level = LevelManager.instance.levels[index];
 
-		levelNumLabel.text = (index + 1 <= 9 ? "0" : "") + (index + 1).ToString();
+		levelNumLabel.text = (index + 1).ToString("00");
 
 		lockIcon.SetActive(level.locked);
 

@@ -68,7 +68,7 @@ public class PlayerGameSocial : SocialManager
 			case "MTAC_1STAR":
 			case "MTAC_2STAR":
 			case "MTAC_3STAR":
-				int stars = achievementId[5] - '0';
+				int stars = (achievementId == "MTAC_1STAR") ? 1 : (achievementId == "MTAC_2STAR") ? 2 : 3;
 				foreach(LevelProgress level in levels)
 				{
 					if(level.stars >= stars) count++;

@@ -113,8 +113,8 @@ public class PlayerManager : MonoBehaviour {
 				Debug.Log("Last Login : " + lastLogin.ToString());
 				Debug.Log("Hours since last login : " + hours);
 				
-				// lastLogin is rewritten only when a bonus is granted, so it marks the last bonus
-				// rather than the last session.
+				// lastLogin is rewritten only when a bonus is granted (and first stored when none is),
+				// so it marks the last bonus rather than the last session.
 				if (hours >= 24)
 				{
 					unspentResources += bonusResourceForPlayingDaily;
