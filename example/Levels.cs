@@ -15,8 +15,6 @@ public static partial class Scenes
 		new object[] { "Stack", 7, 5, 3 },
 	};
 
-	public static int LevelCount { get { return levels.Length; } }
-
 	static LevelProgress[] Progress()
 	{
 		var list = new LevelProgress[levels.Length];
@@ -146,7 +144,7 @@ public static partial class Scenes
 		t.model = Model("Model", go.transform, 0, -0.4f, 0);
 	}
 
-	// Upright when the level's local -x is down: a block falling that way drops into it
+	// Its up is the level's local -x, so it is upright when the level's local +x is down: a block falling that way drops into it
 	static Portal Gate(int x, int y, int z)
 	{
 		GameObject go = Cell("Portal", "Portal", x, y, z, true, false);
@@ -163,12 +161,7 @@ public static partial class Scenes
 		go.transform.localRotation = Quaternion.Euler(euler);
 		Laser l = go.AddComponent<Laser>();
 		l.firePos = Go("FirePos", go.transform).transform;
-		if (laserSegment != null) l.laserSegmentSpawn = laserSegment;
-		else
-		{
-			l.laserSegmentSpawn = Off(Go("LaserSegment", go.transform));
-			l.laserSegmentSpawn.AddComponent<LineRenderer>();
-		}
+		l.laserSegmentSpawn = laserSegment;
 	}
 
 	// A mirror: a slab across the cell's diagonal (turned `angle` about up), thick enough to hold the reflected beam's start

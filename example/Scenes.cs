@@ -249,16 +249,18 @@ public static partial class Scenes
 		menu.levelsPanel = panel.AddComponent<UIPanel>();
 		menu.levelsPanel.clipRange = new Vector4(0, 0, 600, 800);
 		menu.dragPanel = panel.AddComponent<UIDraggablePanel>();
-		panel.AddComponent<ScreenSizeNGUIPanelClipping>().panel = menu.levelsPanel;
-		panel.GetComponent<ScreenSizeNGUIPanelClipping>().nguiPanelClippingSettings = new[] {
+		ScreenSizeNGUIPanelClipping clipping = panel.AddComponent<ScreenSizeNGUIPanelClipping>();
+		clipping.panel = menu.levelsPanel;
+		clipping.nguiPanelClippingSettings = new[] {
 			new NGUIPanelClippingSettings { deviceSizes = tablets, center = new Vector2(0, -100), size = new Vector2(600, 800) },
 			new NGUIPanelClippingSettings { deviceSizes = phones, center = new Vector2(0, -80), size = new Vector2(480, 700) } };
 		GameObject gridGo = Go("levelGrid", panel.transform, -150, 0, 0);
 		menu.grid = gridGo.AddComponent<UIGrid>();
 		menu.grid.maxPerLine = 3;
 		menu.grid.cellWidth = menu.grid.cellHeight = 150;
-		gridGo.AddComponent<ScreenSizeNGUIGrid>().grid = menu.grid;
-		gridGo.GetComponent<ScreenSizeNGUIGrid>().nguiGridSettings = new[] {
+		ScreenSizeNGUIGrid gridSize = gridGo.AddComponent<ScreenSizeNGUIGrid>();
+		gridSize.grid = menu.grid;
+		gridSize.nguiGridSettings = new[] {
 			new NGUIGridSettings { deviceSizes = tablets, maxPerLine = 3, cellWidth = 150, cellHeight = 150, position = new Vector3(-150, 0, 0) },
 			new NGUIGridSettings { deviceSizes = phones, maxPerLine = 3, cellWidth = 120, cellHeight = 120, position = new Vector3(-120, 0, 0) } };
 		menu.levels = new GUILevel[levels.Length];
@@ -292,7 +294,8 @@ public static partial class Scenes
 	#endregion
 
 	#region 02_Game
-	// The laser segment prefab of the "Spawns" pool (levels use it when it is there).
+	// The laser segment prefab of the "Spawns" pool, built before 02_Game loads its level (a level scene started first,
+	// the editor's path, sends itself to 02_Game before its lasers start).
 	static GameObject laserSegment;
 
 	static void Game()

@@ -1,4 +1,5 @@
 // The effect and screen-size components doing their jobs in the start's scenes over frames, and the Steganongraphy round trip.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -6,30 +7,11 @@ using Xunit;
 
 public class ComponentTests : GameTest
 {
-	static T One<T>() where T : Object { T[] all = Object.FindObjectsOfType<T>(); Assert.Single(all); return all[0]; }
+	// How near a vector must be here: these components place things exactly.
+	const float Close = 1e-3f;
 
-	// Any object of the scene by name, shown or not.
-	static GameObject Find(string name)
-	{
-		foreach (Transform t in Object.FindObjectsOfType<Transform>()) { Transform f = Deep(t.root, name); if (f) return f.gameObject; }
-		return null;
-	}
-	static Transform Deep(Transform t, string name)
-	{
-		if (t.name == name) return t;
-		for (int i = 0; i < t.childCount; i++) { Transform f = Deep(t.GetChild(i), name); if (f) return f; }
-		return null;
-	}
-
-	// Level 3 through the menu's test setting that unlocks every level.
-	static void PlayPortalLevel() { Do("tap unlockEverythingCheckbox"); PlayLevel(2); }
-
-	static void Near(Vector3 expected, Vector3 actual, float tolerance = 1e-3f)
-	{
-		Assert.True(Vector3.Distance(expected, actual) <= tolerance, "expected " + expected + ", got " + actual);
-	}
-
-	static bool Whole(float degrees, float step) { float r = Mathf.Repeat(degrees, step); return r < 0.01f || r > step - 0.01f; }
+	// An angle in [0, 360) that is a whole number of steps.
+	static bool Whole(float degrees, float step) { float r = degrees % step; return r < 0.01f || r > step - 0.01f; }
 
 	[Fact]
 	public void AlphaBlinkFadesBetweenMinAndMaxUntilStopped()
@@ -51,7 +33,7 @@ public class ComponentTests : GameTest
 	public void AnimatedTextureStepsThroughTheCellsAtFps()
 	{
 		Start();
-		PlayPortalLevel();
+		PlayOpen(2);
 		AnimatedTextureExtendedUV anim = One<AnimatedTextureExtendedUV>();
 		Material m = anim.renderer.material;
 		Host.Frame();
@@ -63,7 +45,7 @@ public class ComponentTests : GameTest
 			Vector2 offset = m.GetTextureOffset("_MainTex");
 			Assert.True(m.GetTextureScale("_MainTex") == new Vector2(0.25f, 0.25f));
 			Assert.Equal(0.75f, offset.y, 4);
-			if (Mathf.Abs(offset.x - last) > 1e-4f) { steps++; Assert.Equal(Mathf.Repeat(last + 0.25f, 1f), offset.x, 4); }
+			if (Math.Abs(offset.x - last) > 1e-4f) { steps++; Assert.Equal((last + 0.25f) % 1f, offset.x, 4); }
 			last = offset.x;
 		}
 		Assert.InRange(steps, anim.fps - 1, anim.fps + 1); // one second
@@ -73,24 +55,24 @@ public class ComponentTests : GameTest
 	public void BillboardFacesTheMainCameraOnlyWhenItMoved()
 	{
 		Start();
-		PlayPortalLevel();
+		PlayOpen(2);
 		Transform halo = One<Billboard>().transform, cam = Camera.main.transform;
 		cam.position += new Vector3(2, 1, 0);
 		Host.Frame();
-		Near((cam.position - halo.position).normalized, halo.forward);
+		Near((cam.position - halo.position).normalized, halo.forward, Close);
 		halo.rotation = Quaternion.identity;
 		Host.RunFrames(5); // the camera stays: the halo is left as it is
 		Assert.True(halo.rotation == Quaternion.identity);
 		cam.position += new Vector3(-3, 2, 0);
 		Host.Frame();
-		Near((cam.position - halo.position).normalized, halo.forward);
+		Near((cam.position - halo.position).normalized, halo.forward, Close);
 	}
 
 	[Fact]
 	public void ChangeVertexColorSetsTheMeshColoursOnce()
 	{
 		Start();
-		ChangeVertexColor tint = Find("tintedCube").GetComponent<ChangeVertexColor>();
+		ChangeVertexColor tint = Go("tintedCube").GetComponent<ChangeVertexColor>();
 		Color set = tint.setColor;
 		Color[] colors = tint.meshFilter.mesh.colors;
 		Assert.Equal(8, colors.Length);
@@ -105,9 +87,9 @@ public class ComponentTests : GameTest
 	{
 		Start();
 		Do("wait 1");
-		Assert.False(Find("layoutGuide").activeSelf);
-		Assert.True(Find("googlePlayBadge").activeInHierarchy);
-		Assert.False(Find("appStoreBadge").activeSelf);
+		Assert.False(Go("layoutGuide", hidden: true).activeSelf);
+		Assert.True(Go("googlePlayBadge", hidden: true).activeInHierarchy);
+		Assert.False(Go("appStoreBadge", hidden: true).activeSelf);
 	}
 
 	[Fact]
@@ -117,7 +99,7 @@ public class ComponentTests : GameTest
 		ToLevels();
 		Do("tap Level_00");
 		for (int i = 0; i < 600 && Application.loadedLevelName != "02_Game"; i++) Host.Frame();
-		GameObject loading = Find("loadingLabel");
+		GameObject loading = Go("loadingLabel");
 		Assert.True(loading.activeSelf);
 		Host.RunSeconds(0.9f);
 		Assert.True(loading.activeSelf);
@@ -133,10 +115,10 @@ public class ComponentTests : GameTest
 		Vector3 autoAxis = new Vector3(0, 30, 10).normalized, spinAxis = spin.up;
 		Quaternion a0 = auto.rotation, s0 = spin.rotation;
 		Do("wait 1");
-		Assert.InRange(Quaternion.Angle(a0, auto.rotation), Mathf.Sqrt(1000) - 0.05f, Mathf.Sqrt(1000) + 0.05f);
+		Assert.InRange(Angle(a0, auto.rotation), MathF.Sqrt(1000) - 0.05f, MathF.Sqrt(1000) + 0.05f);
 		Near(autoAxis, auto.rotation * Quaternion.Inverse(a0) * autoAxis, 0.01f);
-		Assert.InRange(Quaternion.Angle(s0, spin.rotation), 39.95f, 40.05f);
-		Near(spinAxis, spin.up);
+		Assert.InRange(Angle(s0, spin.rotation), 39.95f, 40.05f);
+		Near(spinAxis, spin.up, Close);
 	}
 
 	[Fact]
@@ -151,10 +133,10 @@ public class ComponentTests : GameTest
 		{
 			Host.Frame();
 			Vector3 d = t.position - start;
-			Assert.True(Mathf.Abs(d.x) <= 0.5001f && Mathf.Abs(d.y) <= 0.5001f && Mathf.Abs(d.z) < 1e-4f, "moved to " + t.position);
-			Assert.True(Quaternion.Angle(Quaternion.identity, t.rotation) <= 15.01f);
-			Near(Vector3.forward, t.forward);
-			farthest = Mathf.Max(farthest, d.magnitude);
+			Assert.True(Math.Abs(d.x) <= 0.5001f && Math.Abs(d.y) <= 0.5001f && Math.Abs(d.z) < 1e-4f, "moved to " + t.position);
+			Assert.True(Angle(Quaternion.identity, t.rotation) <= 15.01f);
+			Near(Vector3.forward, t.forward, Close);
+			farthest = Math.Max(farthest, d.magnitude);
 		}
 		Assert.True(farthest > 0.1f);
 	}
@@ -168,7 +150,7 @@ public class ComponentTests : GameTest
 		var poses = new HashSet<string>();
 		for (int i = 0; i < 8; i++)
 		{
-			Vector3 e = cube.transform.localEulerAngles, s = cube.transform.localScale;
+			Vector3 e = cube.transform.localRotation.eulerAngles, s = cube.transform.localScale;
 			Assert.True(Whole(e.x, rotation.lockToAngle) && Whole(e.y, rotation.lockToAngle) && Whole(e.z, rotation.lockToAngle), "rotated to " + e);
 			Assert.InRange(s.x, 0.5f, 1.5f);
 			Assert.Equal(s.x, s.y, 4);
@@ -190,8 +172,9 @@ public class ComponentTests : GameTest
 		NGUIDragSize drag = One<NGUIDragSize>();
 		BoxCollider box = (BoxCollider)drag.collider;
 		UIGrid grid = drag.grid;
-		float w = grid.cellWidth * grid.maxPerLine, h = grid.cellHeight * Scenes.LevelCount / (float)grid.maxPerLine;
-		Assert.Equal(Scenes.LevelCount, drag.totalItems);
+		int levels = LevelManager.instance.levels.Length;
+		float w = grid.cellWidth * grid.maxPerLine, h = grid.cellHeight * levels / (float)grid.maxPerLine;
+		Assert.Equal(levels, drag.totalItems);
 		Assert.True(new Vector2(box.size.x, box.size.y) == new Vector2(w, h), "size " + box.size);
 		Assert.True(new Vector2(box.center.x, box.center.y) == new Vector2(w / 2, -h / 2), "center " + box.center);
 	}
@@ -208,7 +191,7 @@ public class ComponentTests : GameTest
 		{
 			Host.Frame();
 			Vector3 s = Camera.main.WorldToScreenPoint(track.target.position);
-			Near(new Vector3((s.x / Screen.width - 0.5f) * track.nguiSize.x, (s.y / Screen.height - 0.5f) * track.nguiSize.y, 0), track.transform.localPosition);
+			Near(new Vector3((s.x / Screen.width - 0.5f) * track.nguiSize.x, (s.y / Screen.height - 0.5f) * track.nguiSize.y, 0), track.transform.localPosition, Close);
 		}
 		Assert.True(track.transform.localPosition.x > 100); // the camera went left: the goal is on the right
 	}
@@ -218,10 +201,10 @@ public class ComponentTests : GameTest
 	{
 		Start("--screen", "640x960");
 		Assert.Equal(DeviceManager.DeviceSize.PhoneHD, DeviceManager.instance.currentDeviceSize);
-		Near(new Vector3(0, 1, -10), Find("MenuCamPos").transform.position);
+		Near(new Vector3(0, 1, -10), Go("MenuCamPos").transform.position, Close);
 		Do("tap showCredits", "wait 2");
 		Assert.NotNull(Label("creditsText"));
-		UILabel credits = Find("creditsText").GetComponent<UILabel>();
+		UILabel credits = Go("creditsText").GetComponent<UILabel>();
 		Assert.Equal(24, credits.transform.localScale.x);
 		Assert.Equal(24, credits.transform.localScale.y);
 		Assert.Equal(440, credits.lineWidth);
@@ -231,8 +214,8 @@ public class ComponentTests : GameTest
 		UIGrid grid = One<UIGrid>();
 		Assert.Equal(120, grid.cellWidth);
 		Assert.Equal(120, grid.cellHeight);
-		Near(new Vector3(-120, 0, 0), grid.transform.localPosition);
-		Near(new Vector3(120, 0, 0), Find("Level_01").transform.localPosition);
+		Near(new Vector3(-120, 0, 0), grid.transform.localPosition, Close);
+		Near(new Vector3(120, 0, 0), Go("Level_01").transform.localPosition, Close);
 		Vector4 clip = One<UIPanel>().clipRange;
 		Assert.Equal(480, clip.z);
 		Assert.Equal(700, clip.w);

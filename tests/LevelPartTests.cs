@@ -6,15 +6,10 @@ using Belt = Treadmill.TreadmillDirection;
 
 public class LevelPartTests : GameTest
 {
-	// A level of the start (index from 0), every level open through the menu's test setting.
-	static void Play(int index) { Start(); Do("tap unlockEverythingCheckbox"); PlayLevel(index); }
-
-	static T One<T>() where T : Object { return Object.FindObjectOfType<T>(); }
-	static Transform Part(string name) { return GameObject.Find(name).transform; }
+	static Transform Part(string name) { return Go(name).transform; }
 	static Transform Level { get { return LevelControl.instance.transform; } }
 	static void LevelReset() { EventManager.instance.dispatchEvent(new GameEvent(GameEvent.LEVEL_RESET_EVENT)); }
-	static void Near(Vector3 expected, Vector3 actual, float within = 0.05f) { Assert.True(Vector3.Distance(expected, actual) < within, "expected " + expected + ", got " + actual); }
-	static void Turned(float y, Transform t) { Assert.True(Quaternion.Angle(Quaternion.Euler(0, y, 0), t.localRotation) < 0.5f, "turned " + t.localEulerAngles); }
+	static void Turned(float y, Transform t) { Assert.True(Angle(Quaternion.Euler(0, y, 0), t.localRotation) < 0.5f, "turned " + t.localRotation.eulerAngles); }
 
 	// The laser's segments as spawned from the "Spawns" pool, their ends in level coordinates.
 	static Vector3[][] Beam()
@@ -36,7 +31,8 @@ public class LevelPartTests : GameTest
 	[Fact]
 	public void Laser_StopsAtABlock_ReflectsOnMirrors_BlowsUpTheExplodingBlock_AndResetClearsIt()
 	{
-		Play(3);
+		Start();
+		PlayOpen(3);
 		Vector3[][] beam = Beam();
 		Assert.Single(beam);
 		Near(new Vector3(-2, -2, -2), beam[0][0]);
@@ -73,7 +69,8 @@ public class LevelPartTests : GameTest
 	[Fact]
 	public void Laser_IsBlockedByABlockInItsOwnCell_AndStopsAtAHeadOnMirror()
 	{
-		Play(3);
+		Start();
+		PlayOpen(3);
 		Do("swipe DownRight", "wait 1.5");
 		Near(new Vector3(-2, -2, -2), Part("PlayerBlock").localPosition);
 		Assert.Empty(Beam());
@@ -81,7 +78,7 @@ public class LevelPartTests : GameTest
 		Near(new Vector3(2, -2, -2), Part("PlayerBlock").localPosition);
 		Assert.Equal(3, Beam().Length);
 
-		Transform mirror = GameObject.FindGameObjectsWithTag("Mirror").Select(m => m.transform).Single(m => m.localPosition.x == 0);
+		Transform mirror = Player.Shown().Where(g => g.tag == "Mirror").Select(m => m.transform).Single(m => m.localPosition.x == 0);
 		mirror.localRotation = Quaternion.Euler(0, 90, 0);   // facing the beam
 		Host.Frame();
 		Vector3[][] beam = Beam();
@@ -93,7 +90,8 @@ public class LevelPartTests : GameTest
 	[Fact]
 	public void Laser_GoesOnFromTheTargetPortal()
 	{
-		Play(3);
+		Start();
+		PlayOpen(3);
 		Portal a = NewPortal(new Vector3(-2, -2, -1)), b = NewPortal(new Vector3(0, -2, -2));
 		a.targetPortal = b;
 		b.targetPortal = a;
@@ -126,7 +124,8 @@ public class LevelPartTests : GameTest
 	[Fact]
 	public void Switch_ABlockPressesIt_APermanentOneStaysOn_AndResetPutsItBack()
 	{
-		Play(4);
+		Start();
+		PlayOpen(4);
 		SwitchTrigger sw = Part("Switch").GetComponent<SwitchTrigger>();
 		Transform model = sw.model.transform;
 		int on = LogCount("Sound: switchOnSound");
@@ -158,7 +157,8 @@ public class LevelPartTests : GameTest
 	[Fact]
 	public void Switchees_TurnAndSlideWhenOn_AndBackWhenTheBlockLeavesANonPermanentSwitch()
 	{
-		Play(4);
+		Start();
+		PlayOpen(4);
 		SwitchTrigger sw = Part("Switch").GetComponent<SwitchTrigger>();
 		sw.permanentSwitch = false;
 		Transform mirror = One<MirrorBlock>().transform, wall = Part("SwitchMoveBlock");
@@ -181,7 +181,8 @@ public class LevelPartTests : GameTest
 	[Fact]
 	public void ToggleSwitch_TheBeamLeavingTurnsOnlyTheSwitchOff_AndItsReturnFlipsTheSwitchees()
 	{
-		Play(4);
+		Start();
+		PlayOpen(4);
 		SwitchTrigger toggle = Part("ToggleSwitch").GetComponent<SwitchTrigger>();
 		SwitchMove gate = Part("GateBlock").GetComponent<SwitchMove>();
 		Assert.True(toggle.on && gate.on);
@@ -202,7 +203,8 @@ public class LevelPartTests : GameTest
 	[Fact]
 	public void Portal_TakesABlockFromTheTop_BlocksInput_AndDropsItOutOfTheOther()
 	{
-		Play(2);
+		Start();
+		PlayOpen(2);
 		Transform player = Part("PlayerBlock");
 		Do("swipe DownRight", "wait 1.5", "swipe UpRight");
 		Until(() => !GameController.controller.allowInput);
@@ -210,8 +212,8 @@ public class LevelPartTests : GameTest
 		Quaternion turned = Level.rotation;
 		Do("swipe UpLeft");
 		float smallest = 1;
-		Until(() => { smallest = Mathf.Min(smallest, player.localScale.y); return GameController.controller.allowInput; });
-		Assert.True(Quaternion.Angle(turned, Level.rotation) < 0.1f);
+		Until(() => { smallest = System.Math.Min(smallest, player.localScale.y); return GameController.controller.allowInput; });
+		Assert.True(Angle(turned, Level.rotation) < 0.1f);
 		Assert.True(smallest < 0.01f);
 		Assert.True(Logged("Sound: portalOutSound"));
 		Do("wait 1.5");
@@ -224,7 +226,8 @@ public class LevelPartTests : GameTest
 	[Fact]
 	public void Portal_DoesNotTakeABlockFromTheSide()
 	{
-		Play(2);
+		Start();
+		PlayOpen(2);
 		Do("swipe UpRight", "wait 1.5", "swipe DownRight", "wait 2");   // along the floor into the first portal's side
 		Near(new Vector3(1, -1, -1), Part("PlayerBlock").localPosition);
 		Near(Vector3.one, Part("PlayerBlock").localScale);
@@ -236,7 +239,8 @@ public class LevelPartTests : GameTest
 	[Fact]
 	public void Treadmill_CentresALandingBlock_AndPushesItItsWay()
 	{
-		Play(1);
+		Start();
+		PlayOpen(1);
 		Treadmill belt = One<Treadmill>();
 		Transform free = Part("FreeBlock");
 		Turned(90, belt.model.transform);
@@ -259,10 +263,10 @@ public class LevelPartTests : GameTest
 		string tap = "tap Level_01";
 		foreach (var c in new[] { (Belt.Forward, 0f, new Vector3(0, -1, 1)), (Belt.Backward, 180f, new Vector3(0, -1, -1)), (Belt.Left, -90f, new Vector3(-1, -1, 0)) })
 		{
-			Treadmill old = One<Treadmill>();
+			Treadmill[] old = Object.FindObjectsOfType<Treadmill>();
 			Do(tap);
 			tap = "tap restartLevel";
-			Until(() => One<Treadmill>() != null && !ReferenceEquals(old, One<Treadmill>()), 10);
+			Until(() => Object.FindObjectsOfType<Treadmill>().Except(old).Any(), 10);
 			Treadmill belt = One<Treadmill>();
 			belt.direction = c.Item1;
 			belt.transform.localPosition = new Vector3(0, -1, 0);
@@ -278,7 +282,8 @@ public class LevelPartTests : GameTest
 	[Fact]
 	public void FreeBlock_FallsWithEachTilt_TheEndBlockCompletesTheLevel_AndResetPutsItBack()
 	{
-		Play(6);
+		Start();
+		PlayOpen(6);
 		Transform free = Part("FreeBlock");
 		EndBlock end = One<EndBlock>();
 		Do("swipe DownRight", "wait 1.5");
@@ -307,7 +312,8 @@ public class LevelPartTests : GameTest
 	[Fact]
 	public void LevelWalls_LeftFrontHighlightShows_AndATiltFadesOverToTheNextLeftFront()
 	{
-		Play(0);
+		Start();
+		PlayOpen(0);
 		LevelWalls w = One<LevelWalls>();
 		Shows(w, w.leftFrontHighlight);
 		Do("swipe UpRight", "wait 0.25");
@@ -320,7 +326,8 @@ public class LevelPartTests : GameTest
 	[Fact]
 	public void LevelWalls_TheWallChosenForEachTurn()
 	{
-		Play(5);
+		Start();
+		PlayOpen(5);
 		LevelWalls w = One<LevelWalls>();
 		foreach (var (swipe, wall) in new[] { ("Left", w.rightFrontHighlight), ("Left", w.rightBackHighlight), ("Left", w.leftBackHighlight), ("Left", w.leftFrontHighlight), ("DownLeft", w.topHighlight) })
 		{

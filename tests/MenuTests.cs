@@ -1,46 +1,26 @@
 // The menu and level select jobs (issue 4), driven through the start's scenes as typed commands.
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class MenuTests : GameTest, IClassFixture<MenuTests.TempDir>
+public class MenuTests : GameTest
 {
-	// Saved progress: player Tester (id 42), level 1 with 3 stars, level 2 open with 1 star, the rest locked.
-	static readonly string[] progress = { "s\tplayerName\tTester", "s\tplayerId\t42", "i\tTester_level_0_stars\t3", "i\tTester_level_1_locked\t0", "i\tTester_level_1_stars\t1" };
-
-	// A prefs file in a folder of this class's own, removed after the last test.
-	public sealed class TempDir : IDisposable
+	// Saved progress: player Tester (id 42), level 1 with 3 stars and a best of 2 tilts, level 2 open with 1 star, the rest locked.
+	static void Progress()
 	{
-		public readonly string path = Directory.CreateTempSubdirectory("menutests").FullName;
-		public void Dispose() { Directory.Delete(path, true); }
-	}
-	readonly TempDir temp;
-	public MenuTests(TempDir temp) { this.temp = temp; }
-
-	string PrefsFile(params string[] lines)
-	{
-		string path = Path.Combine(temp.path, Guid.NewGuid().ToString("N") + ".prefs");
-		File.WriteAllLines(path, lines);
-		return path;
+		PlayerPrefs.SetString("playerName", "Tester");
+		PlayerPrefs.SetString("playerId", "42");
+		PlayerPrefs.SetInt("Tester_level_0_stars", 3);
+		PlayerPrefs.SetInt("Tester_level_0_besttilts", 2);
+		PlayerPrefs.SetInt("Tester_level_1_locked", 0);
+		PlayerPrefs.SetInt("Tester_level_1_stars", 1);
 	}
 
-	static GameObject Go(string name) { return Player.Shown().FirstOrDefault(g => g.name == name); }
 	static string Sprite(string name) { GameObject g = Go(name); return g == null ? null : g.GetComponent<UISprite>().spriteName; }
-	static MenuControl Menu { get { return UnityEngine.Object.FindObjectOfType<MenuControl>(); } }
+	static MenuControl Menu { get { return One<MenuControl>(); } }
 	static AudioSource Track { get { return GameSound.controller.soundTrackAudioSource; } }
 	static int LevelButtons() { return Player.Shown().Count(g => g.name.StartsWith("Level_") && Player.Tappable(g)); }
-
-	// What the audio printed while these lines ran.
-	static string Heard(params string[] lines)
-	{
-		TextWriter old = Console.Out;
-		var w = new StringWriter();
-		Console.SetOut(w);
-		try { Do(lines); } finally { Console.SetOut(old); }
-		return w.ToString();
-	}
 
 	[Fact]
 	public void MainMenu_ShowsVersionSoundtrackAndTestSettings()
@@ -48,6 +28,7 @@ public class MenuTests : GameTest, IClassFixture<MenuTests.TempDir>
 		Start();
 		Assert.Equal("v1", Label("versionLabel"));
 		Assert.True(Track.isPlaying);
+		Assert.True(Track.loop);
 		Assert.Equal("menuSoundTrack", Track.clip.name);
 		Assert.NotNull(Go("testSettingsPanel"));
 		Assert.NotNull(Player.Find("playGame"));
@@ -68,7 +49,7 @@ public class MenuTests : GameTest, IClassFixture<MenuTests.TempDir>
 	[Fact]
 	public void Play_DropsTheBlockThenShowsTheGridWithNumbersLocksAndStars()
 	{
-		Start("--prefs", PrefsFile(progress));
+		Start("--prefs", Seed(Progress));
 		Do("tap playGame");
 		Assert.Null(Player.Find("playGame"));
 		Assert.Null(Label("level01Number"));
@@ -87,7 +68,7 @@ public class MenuTests : GameTest, IClassFixture<MenuTests.TempDir>
 	[Fact]
 	public void LevelSelect_RecordsScrollLoadsTheLevel_ScrollComesBack()
 	{
-		Start("--prefs", PrefsFile(progress));
+		Start("--prefs", Seed(Progress));
 		ToLevels();
 		Transform panel = Menu.dragPanel.transform;
 		panel.localPosition = new Vector3(panel.localPosition.x, 120, panel.localPosition.z);
@@ -110,7 +91,7 @@ public class MenuTests : GameTest, IClassFixture<MenuTests.TempDir>
 		Do("tap Level_01", "wait 3");
 		Assert.Equal("01_Menu", Application.loadedLevelName);
 		Assert.False(Logged("LEVEL_LOAD_REQUEST_EVENT"));
-		Assert.False(PlayerPrefs.HasKey(PlayerGameProgress.controller.playerName + "_lvlsp"));
+		Assert.Equal(-1f, PlayerPrefs.GetFloat(PlayerGameProgress.controller.playerName + "_lvlsp", -1f)); // none recorded
 		Assert.Equal("02", Label("level02Number"));
 	}
 
@@ -172,16 +153,12 @@ public class MenuTests : GameTest, IClassFixture<MenuTests.TempDir>
 	[Fact]
 	public void Options_SavedInPrefsAndShownAtTheNextStart()
 	{
-		string prefs = PrefsFile();
-		Start("--prefs", prefs);
+		Start("--prefs", TempPrefs());
 		Assert.Null(Go("optionsGroup"));
 		Do("tap toggleOptions");
 		Assert.Contains("musicCheckbox: on\nsoundEffectsCheckbox: on\n", Shown());
 		Do("tap musicCheckbox", "tap soundEffectsCheckbox");
-		Player.Quit();
-		Assert.Empty(Host.exceptions);
-		Host.Reset();
-		Start("--prefs", prefs);
+		Restart("--prefs", TempPrefs());
 		Assert.False(Track.isPlaying);
 		Do("tap toggleOptions");
 		Assert.Contains("musicCheckbox: off\nsoundEffectsCheckbox: off\nnotificationsCheckbox: on\n", Shown());
@@ -206,12 +183,15 @@ public class MenuTests : GameTest, IClassFixture<MenuTests.TempDir>
 	public void Options_SoundEffectsCheckboxMutesAndUnmutesEffects()
 	{
 		Start();
-		Assert.DoesNotContain("hitEndBlockSound", Heard("tap toggleOptions", "tap soundEffectsCheckbox", "tap playGame", "wait 4"));
+		Do("tap toggleOptions", "tap soundEffectsCheckbox", "tap playGame", "wait 4");
+		Assert.False(Logged("Sound: hitEndBlockSound"));
 		Assert.Equal("01", Label("level01Number"));
 		Assert.Equal(0, PlayerPrefs.GetInt("soundeffects_setting", -1));
 		Do("tap soundEffectsCheckbox", "tap backToMenu", "wait 2");
 		Assert.Equal(1, PlayerPrefs.GetInt("soundeffects_setting", -1));
-		Assert.Contains("Sound: hitEndBlockSound", Heard("tap playGame", "wait 4"));
+		int hits = LogCount("Sound: hitEndBlockSound");
+		Do("tap playGame", "wait 4");
+		Assert.True(LogCount("Sound: hitEndBlockSound") > hits);
 	}
 
 	[Fact]
@@ -255,15 +235,18 @@ public class MenuTests : GameTest, IClassFixture<MenuTests.TempDir>
 	}
 
 	[Fact]
-	public void TestSettings_WipeErasesProgressButKeepsPlayerNameAndId()
+	public void TestSettings_WipeErasesProgressButKeepsPlayerNameIdAndLastLogin()
 	{
-		Start("--prefs", PrefsFile(progress));
+		Start("--prefs", Seed(Progress));
+		string login = PlayerPrefs.GetString("lastLogin");
 		Do("tap wipeProgressCheckbox");
 		ToLevels();
 		Assert.True(Logged("Wiping Player Progress"));
 		Assert.Equal("Tester", PlayerPrefs.GetString("playerName"));
 		Assert.Equal("42", PlayerPrefs.GetString("playerId"));
+		Assert.Equal(login, PlayerPrefs.GetString("lastLogin"));
 		Assert.Equal("Tester", PlayerGameProgress.controller.playerName);
+		Assert.Equal(-1, LevelManager.instance.levels[0].bestTilts);
 		Assert.Equal("star_off", Sprite("level01Star1"));
 		Assert.NotNull(Go("level02Lock"));
 	}

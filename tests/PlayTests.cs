@@ -13,13 +13,10 @@ public class PlayTests : GameTest
 	static LevelProgress[] Levels { get { return LevelManager.instance.levels; } }
 	static Transform Root { get { return LevelControl.instance.transform; } }
 	static string Key(int level, string what) { return PlayerGameProgress.controller.playerName + "_level_" + level + "_" + what; }
-	static bool Shows(string name) { return Player.Shown().Any(g => g.name == name); }
+	static bool Shows(string name) { return Go(name) != null; }
 	static bool CanTap(string name) { return Player.Find(name) != null; }
 	static bool Turning { get { return Physics.gravity == Vector3.zero; } }
 	static readonly Vector3 gravity = new Vector3(0, -30, 0);
-
-	// Into a level with every level open (the menu's test setting).
-	static void PlayOpen(int index) { Do("tap unlockEverythingCheckbox"); PlayLevel(index); }
 
 	// Level 01 by its README swipes.
 	static void Solve01(float between = 1.5f) { Do("swipe UpRight", "wait " + between, "swipe UpLeft", "wait 2"); }
@@ -36,16 +33,6 @@ public class PlayTests : GameTest
 	{
 		string[] shown = Shown().Split('\n');
 		return string.Concat(Enumerable.Range(1, 3).Select(i => shown.Contains(prefix + i + ": star_on") ? "*" : "-"));
-	}
-
-	// What was printed (the sounds too) while the commands ran.
-	static string Printed(Action run)
-	{
-		TextWriter old = Console.Out;
-		var w = new StringWriter();
-		Console.SetOut(w);
-		try { run(); } finally { Console.SetOut(old); }
-		return w.ToString();
 	}
 
 
@@ -76,7 +63,7 @@ public class PlayTests : GameTest
 	{
 		Start();
 		PlayOpen(5);
-		Transform block = UnityEngine.Object.FindObjectOfType<PlayerBlock>().transform;
+		Transform block = One<PlayerBlock>().transform;
 		int landed = LogCount("PLAYER_BLOCK_LANDED_EVENT");
 		Do("swipe UpLeft", "wait 0.25");
 		Assert.True(Turning);
@@ -111,7 +98,8 @@ public class PlayTests : GameTest
 	{
 		Start();
 		PlayLevel(0);
-		string printed = Printed(() => Solve01());
+		int dings = LogCount("Sound: starDingSound");
+		Solve01();
 		Assert.Equal(new[] { "01", "02", "02", "03", "04", "00:02", "Level 02!" },
 			new[] { "levelNumLabel", "movesNumLabel", "oneStarMinMovesNumLabel", "twoStarMinMovesNumLabel", "threeStarMinMovesNumLabel", "endTimeNumLabel", "unlockedLevelNumsLabel" }.Select(Label));
 		Assert.Equal("***", Stars("star"));
@@ -121,7 +109,7 @@ public class PlayTests : GameTest
 		Assert.Equal(new[] { 2, 2, 3, 1, 1 }, new[] { "besttilts", "besttime", "stars", "plays", "plays1star" }.Select(k => PlayerPrefs.GetInt(Key(0, k), -9)));
 		Assert.Equal(0, PlayerPrefs.GetInt(Key(1, "locked"), -9));
 		Assert.True(Logged("Achievement progress : MTAC_NOOB : 33") && Logged("Achievement progress : MTAC_3STAR"));
-		Assert.Equal(3, printed.Split('\n').Count(l => l.Trim() == "Sound: starDingSound"));
+		Assert.Equal(dings + 3, LogCount("Sound: starDingSound"));
 	}
 
 	[Fact]
@@ -144,17 +132,14 @@ public class PlayTests : GameTest
 	[Fact]
 	public void Pause_LeavingSavesAndStopsTheTimerUntilUnpause()
 	{
-		string dir = Directory.CreateTempSubdirectory("playtests-").FullName, prefs = Path.Combine(dir, "prefs.txt");
-		try { PauseAndUnpause(prefs); } finally { Directory.Delete(dir, true); }
-	}
-
-	static void PauseAndUnpause(string prefs)
-	{
-		Start("--prefs", prefs);
+		Start("--prefs", TempPrefs());
 		PlayLevel(0);
 		Do("swipe UpRight", "wait 1.5", "pause");
 		Assert.True(Logged("Paused game"));
-		Assert.Contains(Key(0, "plays") + "\t1", File.ReadAllText(prefs));
+		string saved = File.ReadAllText(TempPrefs());
+		Assert.Contains(Key(0, "plays") + "\t1\n", saved);
+		Assert.Contains("i\tmusic_setting\t1\n", saved);
+		Assert.Contains("i\tsoundeffects_setting\t1\n", saved);
 		string time = Label("timeCountLabel");
 		float levelTime = PlayerGameProgress.currentLevelTime;
 		Do("wait 3", "resume", "wait 1");
@@ -398,7 +383,7 @@ public class PlayTests : GameTest
 		Game.arrowEaseType = iTween.EaseType.linear;
 		Game.checkForArrowDisplay();
 		Host.RunFrames(6); // a fifth of the 0.5 s swing from -30 to 50
-		Assert.InRange(Mathf.DeltaAngle(0, Game.arrowLeft.transform.eulerAngles.z), -15f, -13f);
+		Assert.InRange(Game.arrowLeft.transform.rotation.eulerAngles.z, 345f, 347f); // -15 to -13 degrees
 	}
 	#endregion
 }

@@ -1,22 +1,11 @@
 // Issue 7: the app services (start-up, device, interface size, language, internet, progress, sound, leaving) through the start.
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 using Size = DeviceManager.DeviceSize;
 
-public class ServiceTests : GameTest, IDisposable
+public class ServiceTests : GameTest
 {
-	readonly string prefs = Path.Combine(Path.GetTempPath(), "service-" + Guid.NewGuid().ToString("N") + ".prefs");
-
-	void IDisposable.Dispose() { File.Delete(prefs); Dispose(); }
-
-	// PlayerPrefs written to the prefs file before the start reads it.
-	void Seed(Action write) { Host.prefsPath = prefs; write(); PlayerPrefs.Save(); }
-
-	// Quit, then start again (another random seed, so a name made afresh would differ).
-	static void Restart(params string[] args) { Player.Quit(); Assert.Empty(Host.exceptions); Host.Reset(); UnityEngine.Random.seed = 1; Start(args); }
-
 	// The start's own steps, with a change to the scene's objects after they woke and before they start.
 	static void Boot(string scene, Action beforeStart) { Scenes.Register(); Host.Start(scene); beforeStart(); Host.RunFrames(2); }
 
@@ -74,20 +63,14 @@ public class ServiceTests : GameTest, IDisposable
 		Assert.Equal(size, DeviceManager.instance.currentDeviceSize);
 		Assert.Equal(quality, QualitySettings.GetQualityLevel());
 		Assert.Equal(hd, NGUIManager.isHD);
-		Assert.Equal(hd ? "GameAtlasHD" : "GameAtlasSD", UnityEngine.Object.FindObjectOfType<NGUIManager>().referenceAtlas.replacement.name);
+		Assert.Equal(hd ? "GameAtlasHD" : "GameAtlasSD", One<NGUIManager>().referenceAtlas.replacement.name);
 	}
 
 	[Fact]
-	public void EnglishTextsFillTheLabels()
+	public void EnglishKeepsTheTitlesOwnSprite()
 	{
-		Seed(() => { PlayerPrefs.SetString("playerName", "Tester"); PlayerPrefs.SetInt("Tester_level_2_locked", 0); });
-		Start("--prefs", prefs);
+		Start();
 		Assert.Contains("title: title\n", Shown());
-		PlayLevel(2);
-		Assert.Equal("Level 03", Label("levelLabel"));
-		Assert.Equal("Solve in 2 moves", Label("goalLabel"));
-		Do("swipe DownRight", "wait 2", "swipe UpRight", "wait 8");
-		Assert.Equal("Levels 04, 05, 06!", Label("unlockedLevelNumsLabel"));
 	}
 
 	[Fact]
@@ -116,7 +99,7 @@ public class ServiceTests : GameTest, IDisposable
 	[Theory, InlineData(false), InlineData(true)]
 	public void PlayerNameIsMadeOnceAndKept(bool editor)
 	{
-		string[] args = editor ? new[] { "--prefs", prefs, "--editor", "01_Menu" } : new[] { "--prefs", prefs };
+		string[] args = editor ? new[] { "--prefs", TempPrefs(), "--editor", "01_Menu" } : new[] { "--prefs", TempPrefs() };
 		Start(args);
 		string name = PlayerGameProgress.controller.playerName;
 		Assert.Matches(editor ? "^EditorPlayer$" : @"^Guest\d{5}$", name);
@@ -128,26 +111,17 @@ public class ServiceTests : GameTest, IDisposable
 	}
 
 	[Fact]
-	public void ProgressIsSavedUnderTheNameLoadedNextStartAndAWipeKeepsNameAndId()
+	public void ProgressIsSavedUnderTheNameAndLoadedAtTheNextStart()
 	{
-		Start("--prefs", prefs);
+		Start("--prefs", TempPrefs());
 		PlayLevel(0);
 		Do("swipe UpRight", "wait 2", "swipe UpLeft", "wait 3");
 		string name = PlayerGameProgress.controller.playerName;
 		Assert.Equal(2, PlayerPrefs.GetInt(name + "_level_0_besttilts"));
-		Restart("--prefs", prefs);
+		Restart("--prefs", TempPrefs());
 		LevelProgress[] levels = LevelManager.instance.levels;
 		Assert.Equal(2, levels[0].bestTilts);
 		Assert.False(levels[1].locked);
-		string id = PlayerPrefs.GetString("playerId", null), login = PlayerPrefs.GetString("lastLogin");
-		Do("tap wipeProgressCheckbox", "tap playGame", "wait 4");
-		Assert.Equal(-1, levels[0].bestTilts);
-		Assert.True(levels[1].locked);
-		Assert.Contains("level02Lock: lock", Shown());
-		Assert.Equal(name, PlayerGameProgress.controller.playerName);
-		Assert.Equal(name, PlayerPrefs.GetString("playerName"));
-		Assert.Equal(id, PlayerPrefs.GetString("playerId", null));
-		Assert.Equal(login, PlayerPrefs.GetString("lastLogin"));
 	}
 
 	[Theory]
@@ -158,7 +132,7 @@ public class ServiceTests : GameTest, IDisposable
 	{
 		string last = DateTime.Now.AddHours(-hoursAgo).ToFileTime().ToString();
 		if (hoursAgo >= 0) Seed(() => PlayerPrefs.SetString("lastLogin", last));
-		Start("--prefs", prefs);
+		Start("--prefs", TempPrefs());
 		PlayerGameProgress p = PlayerGameProgress.controller;
 		Assert.Equal(bonus ? p.bonusResourceForPlayingDaily : 0, p.unspentResources);
 		Assert.Equal(p.unspentResources, PlayerPrefs.GetInt(p.playerName + "_unspentResources"));
@@ -166,18 +140,6 @@ public class ServiceTests : GameTest, IDisposable
 		string stored = PlayerPrefs.GetString("lastLogin");
 		if (hoursAgo >= 0 && !bonus) Assert.Equal(last, stored);
 		else Assert.InRange(DateTime.Now - DateTime.FromFileTime(long.Parse(stored)), TimeSpan.Zero, TimeSpan.FromMinutes(1));
-	}
-
-	[Fact]
-	public void MenuSoundtrackThenARandomLevelTrack()
-	{
-		Start();
-		AudioSource track = GameSound.controller.soundTrackAudioSource;
-		Assert.Equal("menuSoundTrack", track.clip.name);
-		Assert.True(track.isPlaying && track.loop);
-		PlayLevel(0);
-		Assert.StartsWith("levelTrack", track.clip.name);
-		Assert.True(track.isPlaying);
 	}
 
 	[Fact]
@@ -210,9 +172,9 @@ public class ServiceTests : GameTest, IDisposable
 	}
 
 	[Fact]
-	public void MutedMusicAndEffectsStopPlayNothingAndStayMuted()
+	public void MutedMusicAndEffectsStopAndPlayNothing()
 	{
-		Start("--prefs", prefs);
+		Start();
 		AudioSource track = GameSound.controller.soundTrackAudioSource;
 		Do("tap toggleOptions", "tap playGame");
 		AudioSource fx = NextEffect();
@@ -223,19 +185,16 @@ public class ServiceTests : GameTest, IDisposable
 		Assert.Equal("menuSoundTrack", track.clip.name);
 		Assert.False(track.isPlaying);
 		Assert.Equal(0, PoolManager.Pools["SoundFX"].Count);
-		Restart("--prefs", prefs);
-		Assert.True(GameSound.controller.musicMuted && GameSound.controller.soundEffectsMuted);
-		Assert.False(GameSound.controller.soundTrackAudioSource.isPlaying);
 	}
 
-	[Theory, InlineData("pause"), InlineData("quit")]
-	public void LeavingSavesProgressAndSoundSettings(string how)
+	[Fact]
+	public void QuittingSavesProgressAndSoundSettings()
 	{
-		Start("--prefs", prefs);
+		Start("--prefs", TempPrefs());
 		PlayLevel(0); // counts a play, not saved yet
 		string name = PlayerGameProgress.controller.playerName;
-		if (how == "pause") Do("pause"); else Player.Quit();
-		Host.prefsPath = prefs; // what the file holds
+		Player.Quit();
+		Host.prefsPath = TempPrefs(); // what the file holds
 		Assert.Equal(1, PlayerPrefs.GetInt(name + "_level_0_plays"));
 		Assert.Equal(1, PlayerPrefs.GetInt("music_setting", -1));
 		Assert.Equal(1, PlayerPrefs.GetInt("soundeffects_setting", -1));

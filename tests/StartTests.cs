@@ -1,6 +1,4 @@
 // The start (issue 3) and the game's own added classes that every job runs through (issue 2).
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -28,15 +26,11 @@ public class StartTests : GameTest
 	public void Unknown_commands_and_names_are_reported_and_the_run_goes_on()
 	{
 		Start();
-		TextWriter console = Console.Out;
-		var output = new StringWriter();
-		Console.SetOut(output);
-		try { Do("jump", "tap noSuchButton", "tap Level_00", "swipe Sideways", "tap playGame", "wait 4"); }
-		finally { Console.SetOut(console); }
-		Assert.Contains("Error: unknown command jump", output.ToString());
-		Assert.Contains("Error: nothing to tap named noSuchButton", output.ToString());
-		Assert.Contains("Error: nothing to tap named Level_00", output.ToString());
-		Assert.Contains("Error: usage: swipe", output.ToString());
+		string output = Printed("jump", "tap noSuchButton", "tap Level_00", "swipe Sideways", "tap playGame", "wait 4");
+		Assert.Contains("Error: unknown command jump", output);
+		Assert.Contains("Error: nothing to tap named noSuchButton", output);
+		Assert.Contains("Error: nothing to tap named Level_00", output);
+		Assert.Contains("Error: usage: swipe", output);
 		Assert.Contains("level01Number: 01", Shown());
 	}
 

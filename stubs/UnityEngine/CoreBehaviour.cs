@@ -28,14 +28,9 @@ namespace UnityEngine
 		}
 		public void StopAllCoroutines() { foreach(Coroutine c in Host.routines) if((object)c.owner == this) c.done = true; }
 
-		// Calls the method after time seconds of scaled time (then every repeatRate seconds when given).
-		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			Host.invokes.Add(new Invocation { owner = this, name = methodName, due = Time.t + time, rate = repeatRate });
-		}
-		public void CancelInvoke() { CancelInvoke(null); }
-		public void CancelInvoke(string methodName) { foreach(Invocation i in Host.invokes) if(i.owner == this && (methodName == null || i.name == methodName)) i.done = true; }
+		// Calls the method after time seconds of scaled time.
+		public void Invoke(string methodName, float time) { Host.invokes.Add(new Invocation { owner = this, name = methodName, due = Time.t + time }); }
+		public void CancelInvoke() { foreach(Invocation i in Host.invokes) if(i.owner == this) i.done = true; }
 	}
 
 	public class YieldInstruction { }
@@ -109,7 +104,6 @@ namespace UnityEngine
 		internal MonoBehaviour owner;
 		internal string name;
 		internal double due;
-		internal float rate;
 		internal bool done;
 	}
 

@@ -56,9 +56,8 @@ namespace UnityEngine
 			foreach(Invocation i in invokes.ToArray())
 			{
 				if(i.done || Time.t + 1e-6 < i.due) continue;
-				if(i.owner == null) { i.done = true; continue; }
-				if(i.rate > 0) i.due += i.rate; else i.done = true;
-				if(!Messages.Call(i.owner, i.name)) Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.name + " couldn't be called.");
+				i.done = true;
+				if(i.owner != null && !Messages.Call(i.owner, i.name)) Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.name + " couldn't be called.");
 			}
 			invokes.RemoveAll(i => i.done);
 			foreach(MonoBehaviour b in bs) if(b.didStart && b.isLive && !b.destroyed) Messages.Call(b, "LateUpdate");

@@ -50,7 +50,6 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 		public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
-		public static T FindObjectOfType<T>() where T : Object { Object[] a = FindObjectsOfType(typeof(T)); return a.Length > 0 ? (T)a[0] : null; }
 		static bool IsActive(Object o)
 		{
 			if(o is GameObject) return ((GameObject)o).activeInHierarchy;
@@ -131,28 +130,6 @@ namespace UnityEngine
 				if(!c.destroyed && Messages.Call(c, methodName, value)) found = true;
 			if(!found && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-
-		// An active object by name, or by a path of names separated by '/'.
-		public static GameObject Find(string name)
-		{
-			string[] path = name.Trim('/').Split('/');
-			foreach(Object o in all.ToArray())
-			{
-				GameObject g = o as GameObject;
-				if(g == null || !g.activeInHierarchy || g.name != path[path.Length - 1]) continue;
-				Transform t = g._transform;
-				int i = path.Length - 2;
-				for(; i >= 0; i--) { t = t.parent; if((object)t == null || t.name != path[i]) break; }
-				if(i < 0 && (!name.StartsWith("/") || (object)t.parent == null)) return g;
-			}
-			return null;
-		}
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			var list = new List<GameObject>();
-			foreach(Object o in all.ToArray()) { GameObject g = o as GameObject; if(g != null && !g.destroyed && g.activeInHierarchy && g.tag == tag) list.Add(g); }
-			return list.ToArray();
 		}
 	}
 

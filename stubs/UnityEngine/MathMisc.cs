@@ -7,19 +7,12 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
-		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
-		public static float Abs(float f) { return Math.Abs(f); }
-		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
-		public static float Max(float a, float b) { return a > b ? a : b; }
 		// Round: halves go to the even number, as Unity documents.
 		public static float Round(float f) { return (float)Math.Round(f); }
 		public static int RoundToInt(float f) { return (int)Math.Round(f); }
-		public static float Floor(float f) { return (float)Math.Floor(f); }
 		public static float Clamp01(float v) { return v < 0f ? 0f : v > 1f ? 1f : v; }
-		public static float Repeat(float t, float length) { return t - Floor(t / length) * length; }
-		public static float DeltaAngle(float cur, float target) { float d = Repeat(target - cur, 360f); return d > 180f ? d - 360f : d; }
 	}
 
 	// Deterministic: one seeded generator, reseeded by Host.Reset through ResetStatics.
@@ -27,8 +20,7 @@ namespace UnityEngine
 	{
 		const int DefaultSeed = 0;
 		static System.Random _rng = new System.Random(DefaultSeed);
-		internal static void ResetStatics() { seed = DefaultSeed; }
-		public static int seed { set { _rng = new System.Random(value); } }
+		internal static void ResetStatics() { _rng = new System.Random(DefaultSeed); }
 		// [0, 1] inclusive of both ends.
 		public static float value { get { return (float)(_rng.Next() / (double)(int.MaxValue - 1)); } }
 		public static float Range(float min, float max) { return min + (max - min) * value; }

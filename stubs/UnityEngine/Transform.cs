@@ -19,7 +19,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return _lp; } set { _lp = value; } }
 		public Quaternion localRotation { get { return _lr; } set { _lr = Quaternion.Normalize(value); } }
 		public Vector3 localScale { get { return _ls; } set { _ls = value; } }
-		public Vector3 localEulerAngles { get { return _lr.eulerAngles; } }
 
 		public Vector3 position
 		{
@@ -31,7 +30,8 @@ namespace UnityEngine
 			get { return HasParent ? _parent.rotation * _lr : _lr; }
 			set { localRotation = HasParent ? Quaternion.Inverse(_parent.rotation) * value : value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 localEulerAngles { get { return _lr.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		// Per-axis product of the scales up the chain (exact when the rotations are multiples of 90 degrees about the scaled axes).
 		public Vector3 lossyScale { get { return HasParent ? Vector3.Scale(_parent.lossyScale, _ls) : _ls; } }
 
