@@ -21,6 +21,7 @@ public class iTween : MonoBehaviour {
 	bool local, started, dead;
 	Space space;
 	Vector3 v0, v1;
+	bool vec; // ValueTo of Vector3s, else of floats
 	Quaternion q0, q1;
 	Renderer[] renderers;
 	float[] alphas;
@@ -99,7 +100,7 @@ public class iTween : MonoBehaviour {
 			break;
 		case Kind.Value:
 			object f = args["from"], to = args["to"];
-			bool vec = f is Vector3 || to is Vector3;
+			vec = f is Vector3 || to is Vector3;
 			v0 = vec ? Vec(f) : new Vector3(Num(f, 0), 0, 0);
 			v1 = vec ? Vec(to) : new Vector3(Num(to, 0), 0, 0);
 			break;
@@ -145,7 +146,6 @@ public class iTween : MonoBehaviour {
 			break;
 		case Kind.Value:
 			Vector3 v = end ? v1 : v0 + (v1 - v0) * e;
-			bool vec = args["from"] is Vector3 || args["to"] is Vector3;
 			Send("onupdate", vec ? (object)v : v.x);
 			break;
 		}

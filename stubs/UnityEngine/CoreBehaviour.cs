@@ -111,7 +111,6 @@ namespace UnityEngine
 	static class Messages
 	{
 		static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo[]> cache = new Dictionary<KeyValuePair<Type, string>, MethodInfo[]>();
-		static readonly Type[] engineBases = { typeof(MonoBehaviour), typeof(Behaviour), typeof(Component), typeof(Object), typeof(object) };
 
 		// The most derived class's declarations of the name.
 		static MethodInfo[] Candidates(Type type, string name)
@@ -120,7 +119,7 @@ namespace UnityEngine
 			MethodInfo[] r;
 			if(cache.TryGetValue(key, out r)) return r;
 			r = new MethodInfo[0];
-			for(Type t = type; t != null && Array.IndexOf(engineBases, t) < 0 && r.Length == 0; t = t.BaseType)
+			for(Type t = type; t != null && Array.IndexOf(Cloner.engineBases, t) < 0 && r.Length == 0; t = t.BaseType)
 				r = Array.FindAll(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly),
 					m => m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length <= 1);
 			return cache[key] = r;

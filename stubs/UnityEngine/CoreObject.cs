@@ -216,7 +216,7 @@ namespace UnityEngine
 			return go;
 		}
 
-		static readonly Type[] engineBases = { typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(object) };
+		internal static readonly Type[] engineBases = { typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(object) };
 		// Fields declared below the engine's base types: every field of a stand-in type; the serialized ones of a script type.
 		static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
 		{
