@@ -304,6 +304,10 @@ public class PlayTests : GameTest
 			Do("tap restartLevel", "wait 3");
 			Assert.Equal(play.shown, Stars("miniStar"));
 		}
+		// each start counts under the stars held then: 0 once, 1 once, 2 twice; saved as counted
+		LevelProgress l = Levels[5];
+		Assert.Equal(new[] { 1, 1, 2 }, new[] { l.playsBefore1Star, l.playsBefore2Star, l.playsBefore3Star });
+		Assert.Equal(new[] { 1, 1, 2 }, new[] { 1, 2, 3 }.Select(n => PlayerPrefs.GetInt(PlayerGameProgress.controller.playerName + "_level_5_plays" + n + "star")));
 	}
 
 	[Fact]

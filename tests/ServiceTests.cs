@@ -69,8 +69,10 @@ public class ServiceTests : GameTest
 	[Fact]
 	public void EnglishKeepsTheTitlesOwnSprite()
 	{
-		Start();
+		Start("--screen", "640x960");
 		Assert.Contains("title: title\n", Shown());
+		Do("wait 1");
+		Near(new Vector3(0.5f, 0.5f, 1), Go("title").transform.localScale); // halved on HD
 	}
 
 	[Fact]
@@ -125,8 +127,8 @@ public class ServiceTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(24.25, true)]
-	[InlineData(23.25, false)]
+	[InlineData(23.6, true)] // rounded to 24
+	[InlineData(23.4, false)]
 	[InlineData(-1.0, false)] // no login stored: a first start
 	public void DailyBonusComesOnlyAfter24HoursAndRecordsTheLogin(double hoursAgo, bool bonus)
 	{

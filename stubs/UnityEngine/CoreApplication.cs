@@ -46,13 +46,13 @@ namespace UnityEngine
 		static int Index(string name)
 		{
 			int i = Host.SceneIndex(name);
-			if(i < 0) Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
+			if(i < 0) Debug.LogError("LoadLevel: no scene is registered as " + name);
 			return i;
 		}
 		static bool Valid(int index)
 		{
 			if(index >= 0 && index < Host.sceneCount) return true;
-			if(index >= 0) Debug.LogError("Level " + index + " couldn't be loaded because it has not been added to the build settings.");
+			if(index >= 0) Debug.LogError("LoadLevel: no scene is registered at index " + index);
 			return false;
 		}
 

@@ -18,7 +18,7 @@ namespace UnityEngine
 			if(routine == null) return null;
 			if(!gameObject.activeInHierarchy)
 			{
-				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+				Debug.LogError("StartCoroutine on the inactive object " + name + ": nothing runs");
 				return null;
 			}
 			var c = new Coroutine(this, routine);

@@ -57,7 +57,7 @@ namespace UnityEngine
 			{
 				if(i.done || Time.t + 1e-6 < i.due) continue;
 				i.done = true;
-				if(i.owner != null && !Messages.Call(i.owner, i.name)) Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.name + " couldn't be called.");
+				if(i.owner != null && !Messages.Call(i.owner, i.name)) Debug.LogError("Invoke: " + i.owner.GetType().Name + " has no method " + i.name);
 			}
 			invokes.RemoveAll(i => i.done);
 			foreach(MonoBehaviour b in bs) if(b.didStart && b.isLive && !b.destroyed) Messages.Call(b, "LateUpdate");
@@ -177,7 +177,7 @@ namespace UnityEngine
 		internal static void DestroyNow(Object o)
 		{
 			if(ReferenceEquals(o, null) || o.destroyed || o.destroying) return;
-			if(o is Transform) { Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead."); return; }
+			if(o is Transform) { Debug.LogError("Destroy: a transform goes only with its game object"); return; }
 			GameObject go = o as GameObject;
 			var doomed = new List<Object>();
 			if(go != null) Collect(go, doomed); else doomed.Add(o);

@@ -40,8 +40,8 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, Inherited = true, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0;
-		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+		public Type required;
+		public RequireComponent(Type requiredComponent) { required = requiredComponent; }
 	}
 
 	// Sign-in is a platform service that is not rebuilt: the local user is never authenticated.

@@ -21,7 +21,6 @@ namespace UnityEngine
 		Object NameHolder() { Component c = this as Component; return c != null && (object)c.gameObject != null ? c.gameObject : this; }
 		public string name { get { return NameHolder()._name; } set { NameHolder()._name = value ?? ""; } }
 		public int GetInstanceID() { return id; }
-		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 		public override bool Equals(object o) { return ReferenceEquals(this, o) || (o == null && destroyed); }
 		public override int GetHashCode() { return id; }
 
@@ -99,7 +98,7 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			foreach(RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				if(r.m_Type0 != null && GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
+				if(r.required != null && GetComponent(r.required) == null) AddComponent(r.required);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			Attach(c);
 			MonoBehaviour b = c as MonoBehaviour;
@@ -129,7 +128,7 @@ namespace UnityEngine
 			foreach(Component c in components.ToArray())
 				if(!c.destroyed && Messages.Call(c, methodName, value)) found = true;
 			if(!found && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+				Debug.LogError("SendMessage: nothing on " + name + " takes " + methodName);
 		}
 	}
 
@@ -170,7 +169,7 @@ namespace UnityEngine
 
 		internal static Object Clone(Object original)
 		{
-			if(original == null) throw new ArgumentException("The Object you want to instantiate is null.");
+			if(original == null) throw new ArgumentException("Instantiate: the original is null");
 			GameObject src = original as GameObject ?? (original is Component ? ((Component)original).gameObject : null);
 			var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			if(src == null)

@@ -42,7 +42,7 @@ namespace UnityEngine
 		public Color[] GetPixels() { return (Color[])_pixels.Clone(); }
 		public void SetPixels(Color[] colors)
 		{
-			if(colors == null || colors.Length != _pixels.Length) throw new ArgumentException("Array size must be at least width*height");
+			if(colors == null || colors.Length != _pixels.Length) throw new ArgumentException("SetPixels: the colours must number width times height");
 			Array.Copy(colors, _pixels, _pixels.Length);
 		}
 		public void Apply() { }

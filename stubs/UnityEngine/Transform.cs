@@ -1,11 +1,10 @@
 // Stand-in for Unity's UnityEngine.Transform (headless, for running the game's scripts).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	// Local position / rotation / scale are the source of truth; world values are computed through the parent chain.
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform() { }
 
@@ -30,8 +29,6 @@ namespace UnityEngine
 			get { return HasParent ? _parent.rotation * _lr : _lr; }
 			set { localRotation = HasParent ? Quaternion.Inverse(_parent.rotation) * value : value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return _lr.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		// Per-axis product of the scales up the chain (exact when the rotations are multiples of 90 degrees about the scaled axes).
 		public Vector3 lossyScale { get { return HasParent ? Vector3.Scale(_parent.lossyScale, _ls) : _ls; } }
 
@@ -59,7 +56,6 @@ namespace UnityEngine
 		public Transform root { get { Transform t = this; while((object)t._parent != null) t = t._parent; return t; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		// ---- space conversions (directions: rotation only, no scale)
 		public Vector3 TransformPoint(Vector3 p)
