@@ -52,6 +52,9 @@ public abstract class GameTest : IDisposable
 		return output.ToString();
 	}
 
+	// The PlayerPrefs key of a level's record under the player's name.
+	protected static string Key(int level, string what) { return PlayerGameProgress.controller.playerName + "_level_" + level + "_" + what; }
+
 	protected static string Shown() { return Player.ScreenText(); }
 
 	// The first shown object of that name (hidden ones too when asked), null when none.

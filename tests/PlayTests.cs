@@ -12,7 +12,6 @@ public class PlayTests : GameTest
 	static GameController Game { get { return GameController.controller; } }
 	static LevelProgress[] Levels { get { return LevelManager.instance.levels; } }
 	static Transform Root { get { return LevelControl.instance.transform; } }
-	static string Key(int level, string what) { return PlayerGameProgress.controller.playerName + "_level_" + level + "_" + what; }
 	static bool Shows(string name) { return Go(name) != null; }
 	static bool CanTap(string name) { return Player.Find(name) != null; }
 	static bool Turning { get { return Physics.gravity == Vector3.zero; } }
@@ -307,7 +306,7 @@ public class PlayTests : GameTest
 		// each start counts under the stars held then: 0 once, 1 once, 2 twice; saved as counted
 		LevelProgress l = Levels[5];
 		Assert.Equal(new[] { 1, 1, 2 }, new[] { l.playsBefore1Star, l.playsBefore2Star, l.playsBefore3Star });
-		Assert.Equal(new[] { 1, 1, 2 }, new[] { 1, 2, 3 }.Select(n => PlayerPrefs.GetInt(PlayerGameProgress.controller.playerName + "_level_5_plays" + n + "star")));
+		Assert.Equal(new[] { 1, 1, 2 }, new[] { 1, 2, 3 }.Select(n => PlayerPrefs.GetInt(Key(5, "plays" + n + "star"))));
 	}
 
 	[Fact]

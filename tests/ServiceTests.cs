@@ -118,8 +118,7 @@ public class ServiceTests : GameTest
 		Start("--prefs", TempPrefs());
 		PlayLevel(0);
 		Do("swipe UpRight", "wait 2", "swipe UpLeft", "wait 3");
-		string name = PlayerGameProgress.controller.playerName;
-		Assert.Equal(2, PlayerPrefs.GetInt(name + "_level_0_besttilts"));
+		Assert.Equal(2, PlayerPrefs.GetInt(Key(0, "besttilts")));
 		Restart("--prefs", TempPrefs());
 		LevelProgress[] levels = LevelManager.instance.levels;
 		Assert.Equal(2, levels[0].bestTilts);
@@ -194,10 +193,9 @@ public class ServiceTests : GameTest
 	{
 		Start("--prefs", TempPrefs());
 		PlayLevel(0); // counts a play, not saved yet
-		string name = PlayerGameProgress.controller.playerName;
 		Player.Quit();
 		Host.prefsPath = TempPrefs(); // what the file holds
-		Assert.Equal(1, PlayerPrefs.GetInt(name + "_level_0_plays"));
+		Assert.Equal(1, PlayerPrefs.GetInt(Key(0, "plays")));
 		Assert.Equal(1, PlayerPrefs.GetInt("music_setting", -1));
 		Assert.Equal(1, PlayerPrefs.GetInt("soundeffects_setting", -1));
 	}
