@@ -14,7 +14,7 @@ public class Billboard : MonoBehaviour
 
     Quaternion _recOrigRot = Quaternion.identity;
 
-    Vector3 _lastFramePos = Vector3.zero;	
+    Vector3 _lastFramePos = Vector3.zero; // the target's position relative to this one	
     Quaternion _lastFrameRot = Quaternion.identity;
 
     void Awake() 
@@ -26,20 +26,20 @@ public class Billboard : MonoBehaviour
     {	
         _target = (useMainCamera) ? Camera.mainCamera.transform : specificTarget;
 
-        if(_target && (_target.position != _lastFramePos || _target.rotation != _lastFrameRot))
+        if(_target && (_target.position - transform.position != _lastFramePos || _target.rotation != _lastFrameRot))
         {
             transform.LookAt(_target);
             transform.Rotate(rotationOffset);
 
-            Quaternion ox = transform.rotation;
+            Vector3 ox = transform.rotation.eulerAngles;
 
-            ox.x = (lockX) ? _recOrigRot.x : ox.x;
-            ox.y = (lockY) ? _recOrigRot.y : ox.y;
-            ox.z = (lockZ) ? _recOrigRot.z : ox.z;
+            ox.x = (lockX) ? _recOrigRot.eulerAngles.x : ox.x;
+            ox.y = (lockY) ? _recOrigRot.eulerAngles.y : ox.y;
+            ox.z = (lockZ) ? _recOrigRot.eulerAngles.z : ox.z;
 
-            transform.rotation = ox;
+            transform.rotation = Quaternion.Euler(ox);
 
-            _lastFramePos = _target.position;
+            _lastFramePos = _target.position - transform.position;
             _lastFrameRot = _target.rotation;
         }
     }

@@ -8,7 +8,7 @@ public class ChangeVertexColor : MonoBehaviour
 	public MeshFilter meshFilter;
 	public Color setColor = Color.grey;
 
-	Color _lastSetColor = Color.white;
+	Color? _lastSetColor = null;
 	
 	// Use this for initialization
 	void Start () {

@@ -213,9 +213,8 @@ public class EventManager : MonoBehaviour {
 			Debug.Log("Event Manager: Event " + eventType + " dispatched to " + list.Count + ((list.Count==1) ? " listener." : " listeners."));
 		}
 		
-		// A handler that adds or removes listeners for this same event while it runs changes the
-		// list mid-loop, and the ArrayList enumerator throws.
-		foreach (EventListener eventListener in list) 
+		// A copy, so a handler may add or remove listeners for this same event while it runs.
+		foreach (EventListener eventListener in list.ToArray()) 
         {
         	if (eventListener.listener != null && eventListener.listener.activeSelf == true)
         	{
@@ -223,7 +222,7 @@ public class EventManager : MonoBehaviour {
         	}
         }
         
-        return false;
+        return true;
 	}
 	
 	void Setup () 

@@ -10,6 +10,7 @@ public class Laser : MonoBehaviour {
 	private int _segmentCount;
 	private GameObject _lastHitObj;
 	private SwitchTrigger _lastHitSwitch;
+	private const int maxSegments = 50;
 	
 	// Use this for initialization
 	void Start () {
@@ -88,10 +89,11 @@ public class Laser : MonoBehaviour {
 		}
 	}
 	
-	// Recursive laser path determination, shoots ray and reflects if necessary
+	// Recursive laser path determination, shoots ray and reflects if necessary.
+	// Mirrors or portals can lead the beam round in a cycle, so it stops after maxSegments.
 	void calculateLaserPath(Vector3 startPos, Vector3 direction) {
 		RaycastHit hit;
-		if(Physics.Raycast(startPos, direction, out hit, 8.0f)) {
+		if(_segmentCount < maxSegments && Physics.Raycast(startPos, direction, out hit, 8.0f)) {
 			_lastHitObj = hit.collider.gameObject;
 			_segmentCount++;
 			float offset = 0.22f;

@@ -28,7 +28,7 @@ public class NGUIManager : MonoBehaviour {
 	/// </summary>
 	void Awake () 
 	{
-		if (standardDefinitionAtlas != null && standardDefinitionAtlas != null)
+		if (standardDefinitionAtlas != null && highDefinitionAtlas != null)
 		{
 			foreach (NGUIDeviceSetting setting in NGUIDeviceSettings)
 			{

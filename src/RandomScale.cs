@@ -14,10 +14,10 @@ public class RandomScale : MonoBehaviour {
 		if(maintainAspect) {
 			scale.x = Random.Range(minScale.x, maxScale.x);
 			
-			// With min 0 and max 2 on x, x = 1 gives 0.5, so a y range of 4 gives y = 2.
-			var scaleMultiplier = scale.x / (maxScale.x - minScale.x);
-			scale.y = (maxScale.y - minScale.y) * scaleMultiplier;
-			scale.z = (maxScale.z - minScale.z) * scaleMultiplier;
+			// With min 0 and max 2 on x, x = 1 gives 0.5, so a y range of 1 to 5 gives y = 3.
+			var scaleMultiplier = (scale.x - minScale.x) / (maxScale.x - minScale.x);
+			scale.y = minScale.y + (maxScale.y - minScale.y) * scaleMultiplier;
+			scale.z = minScale.z + (maxScale.z - minScale.z) * scaleMultiplier;
 			
 		} else {
 			scale.x = Random.Range(minScale.x, maxScale.x);

@@ -53,7 +53,7 @@ public class ScreenSizeTransformSettings : MonoBehaviour
 
             if(usedSettings.changeRotation) 
             {
-                transform.Rotate(usedSettings.rotation);
+                transform.localRotation = Quaternion.Euler(usedSettings.rotation);
             }
 
             if(usedSettings.changeScale) 

@@ -24,7 +24,7 @@ public class SwitchMove : Switchee
 	private void Awake()
 	{
 		_recPos = transform.localPosition;
-		_recDir = GetDirection();
+		_recDir = transform.parent ? transform.parent.InverseTransformDirection(GetDirection()) : GetDirection(); // in the parent's space, as localPosition is
 	}
 
 	private void Start()

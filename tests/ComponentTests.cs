@@ -66,6 +66,19 @@ public class ComponentTests : GameTest
 		cam.position += new Vector3(-3, 2, 0);
 		Host.Frame();
 		Near((cam.position - halo.position).normalized, halo.forward, Close);
+		halo.position += new Vector3(1, 0, 0); // the halo moves, the camera stays
+		Host.Frame();
+		Near((cam.position - halo.position).normalized, halo.forward, Close);
+
+		halo.GetComponent<Billboard>().lockY = true; // it keeps its first turn about y, and still looks up or down at the camera
+		cam.position += new Vector3(2, 3, 0);
+		Host.Frame();
+		Vector3 e = halo.rotation.eulerAngles;
+		cam.position += new Vector3(-4, 0, 0);
+		Host.Frame();
+		Assert.Equal((cam.position - halo.position).normalized.y, halo.forward.y, 3);
+		Assert.Equal(0, halo.right.y, 3);
+		Assert.Equal(e.y, halo.rotation.eulerAngles.y, 2);
 	}
 
 	[Fact]
@@ -162,6 +175,15 @@ public class ComponentTests : GameTest
 			Host.Frame();
 		}
 		Assert.True(poses.Count > 4);
+
+		RandomScale scale = cube.GetComponent<RandomScale>();
+		scale.minScale = new Vector3(1, 0, 2);
+		scale.maxScale = new Vector3(2, 1, 4);
+		cube.SetActive(false);
+		cube.SetActive(true);
+		Vector3 s1 = cube.transform.localScale;
+		Assert.Equal(s1.x - 1, s1.y, 4);
+		Assert.Equal(2 * s1.x, s1.z, 4);
 	}
 
 	[Fact]
@@ -202,6 +224,13 @@ public class ComponentTests : GameTest
 		Start("--screen", "640x960");
 		Assert.Equal(DeviceManager.DeviceSize.PhoneHD, DeviceManager.instance.currentDeviceSize);
 		Near(new Vector3(0, 1, -10), Go("MenuCamPos").transform.position, Close);
+		GameObject placed = new GameObject("Placed");
+		placed.SetActive(false);
+		placed.transform.rotation = Quaternion.Euler(0, 45, 0);
+		placed.AddComponent<ScreenSizeTransformSettings>().transformSettings = new[] {
+			new TransformSettings { deviceSizes = new[] { DeviceManager.DeviceSize.PhoneHD }, changeRotation = true, rotation = new Vector3(0, 90, 0) } };
+		placed.SetActive(true);
+		Assert.True(Angle(Quaternion.Euler(0, 90, 0), placed.transform.rotation) < 0.5f);
 		Do("tap showCredits", "wait 2");
 		Assert.NotNull(Label("creditsText"));
 		UILabel credits = Go("creditsText").GetComponent<UILabel>();

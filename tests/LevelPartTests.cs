@@ -103,6 +103,14 @@ public class LevelPartTests : GameTest
 		Near(new Vector3(-2, -2, -1.28f), beam[0][1]);
 		Near(new Vector3(0, -2, -2.45f), beam[1][0]);
 		Near(Vector3.forward, Way(beam[1]), 0.01f);
+
+		// The target portal turned back at the first one: the beam goes round between them and stops
+		b.transform.localPosition = new Vector3(0, -2, -1);
+		b.transform.localRotation = Quaternion.Euler(0, 0, 90);
+		Host.Frame();
+		beam = Beam();
+		Assert.True(beam.Length > 10);
+		Assert.All(beam.Skip(1), s => Near(Vector3.left, Way(s), 0.01f));
 	}
 
 	static Portal NewPortal(Vector3 cell)
