@@ -31,13 +31,13 @@ public class Billboard : MonoBehaviour
             transform.LookAt(_target);
             transform.Rotate(rotationOffset);
 
-            Vector3 ox = transform.rotation.eulerAngles;
+            Vector3 euler = transform.rotation.eulerAngles;
 
-            ox.x = (lockX) ? _recOrigRot.eulerAngles.x : ox.x;
-            ox.y = (lockY) ? _recOrigRot.eulerAngles.y : ox.y;
-            ox.z = (lockZ) ? _recOrigRot.eulerAngles.z : ox.z;
+            euler.x = (lockX) ? _recOrigRot.eulerAngles.x : euler.x;
+            euler.y = (lockY) ? _recOrigRot.eulerAngles.y : euler.y;
+            euler.z = (lockZ) ? _recOrigRot.eulerAngles.z : euler.z;
 
-            transform.rotation = Quaternion.Euler(ox);
+            transform.rotation = Quaternion.Euler(euler);
 
             _lastFramePos = _target.position - transform.position;
             _lastFrameRot = _target.rotation;

@@ -243,14 +243,14 @@ public class MenuControl : MonoBehaviour
 		dragGridSize.UpdateSize();
 		
 		// load saved scroll position
-		float yy = PlayerPrefs.GetFloat(PlayerGameProgress.controller.playerName + "_lvlsp", 0);
+		float scrollY = PlayerPrefs.GetFloat(PlayerGameProgress.controller.playerName + "_lvlsp", 0);
 
 		Vector3 pos = dragPanel.gameObject.transform.localPosition;
-		pos.y = yy;
+		pos.y = scrollY;
 		dragPanel.gameObject.transform.localPosition = pos;
 		
 		Vector4 range = levelsPanel.clipRange;
-		range.y = yy * -1;
+		range.y = scrollY * -1;
 		levelsPanel.clipRange = range;
 		
 		levelsPanel.Refresh();
@@ -271,10 +271,10 @@ public class MenuControl : MonoBehaviour
 		int levelIndex = (int)evt.arguments["levelIndex"];
 		
 		if(levelIndex >= 0)
-			loadlLevel(levelIndex);
+			loadLevel(levelIndex);
 	}
 
-	private void loadlLevel(int levelIndex)
+	private void loadLevel(int levelIndex)
 	{
 		recordScrollPosition();
 		

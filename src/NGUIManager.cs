@@ -38,15 +38,15 @@ public class NGUIManager : MonoBehaviour {
 					{
 						// Loaded by name from Resources, so an atlas with the same name must sit
 						// in a Resources folder. referenceAtlas must be set.
-						UIAtlas resouceAtlas = (UIAtlas)Resources.Load (standardDefinitionAtlas.name, typeof (UIAtlas));; 
-						referenceAtlas.replacement = resouceAtlas;
+						UIAtlas resourceAtlas = (UIAtlas)Resources.Load (standardDefinitionAtlas.name, typeof (UIAtlas)); 
+						referenceAtlas.replacement = resourceAtlas;
 						isHD = false;
 						Debug.Log("Using SD GUI");
 					}
 					else if (setting.definition == ScreenDefinition.HD)
 					{
-						UIAtlas resouceAtlas = (UIAtlas)Resources.Load (highDefinitionAtlas.name, typeof (UIAtlas));; 
-						referenceAtlas.replacement = resouceAtlas;
+						UIAtlas resourceAtlas = (UIAtlas)Resources.Load (highDefinitionAtlas.name, typeof (UIAtlas)); 
+						referenceAtlas.replacement = resourceAtlas;
 						isHD = true;
 						Debug.Log("Using HD GUI");
 					}

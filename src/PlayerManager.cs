@@ -106,9 +106,9 @@ public class PlayerManager : MonoBehaviour {
 			{
 				_checkedForBonus = true;
 				System.DateTime newLogin = System.DateTime.Now;
-				System.TimeSpan songsMinutes = newLogin - lastLogin;
+				System.TimeSpan sinceLastLogin = newLogin - lastLogin;
 				// Convert.ToInt32 rounds to nearest, so 23.6 hours becomes 24 and earns the bonus.
-				int hours = System.Convert.ToInt32(songsMinutes.TotalHours);
+				int hours = System.Convert.ToInt32(sinceLastLogin.TotalHours);
 				
 				Debug.Log("Last Login : " + lastLogin.ToString());
 				Debug.Log("Hours since last login : " + hours);
