@@ -513,9 +513,9 @@ public class GameController : GameManager
 
 		endTimeNumLabel.text = secondsToTime( PlayerGameProgress.currentLevelTime );
 
-		if((int)(Mathf.RoundToInt(PlayerGameProgress.currentLevelTime)) <= previousBestTime || previousBestTime < 0)
+		if(Mathf.RoundToInt(PlayerGameProgress.currentLevelTime) <= previousBestTime || previousBestTime < 0)
 		{
-			LevelManager.instance.levels[PlayerGameProgress.currentLevel].bestTime = (int)(Mathf.RoundToInt(PlayerGameProgress.currentLevelTime));
+			LevelManager.instance.levels[PlayerGameProgress.currentLevel].bestTime = Mathf.RoundToInt(PlayerGameProgress.currentLevelTime);
 
 			Debug.Log("New best time : " + secondsToTime(PlayerGameProgress.currentLevelTime));
 
@@ -756,7 +756,7 @@ public class GameController : GameManager
 		hideArrows();
 
 		// Make sure it is not the vertical tilts being tracked
-		FingerGestures.SwipeDirection tiltDir = (FingerGestures.SwipeDirection)((int)evt.arguments["swipeDirection"]);
+		FingerGestures.SwipeDirection tiltDir = (FingerGestures.SwipeDirection)evt.arguments["swipeDirection"];
 
 		if(tiltDir != FingerGestures.SwipeDirection.Up && tiltDir != FingerGestures.SwipeDirection.Down)
 		{

@@ -135,7 +135,7 @@ public class Laser : MonoBehaviour {
 		LineRenderer laserRenderer;
 		
 		if(segmentCount > _laserRenderers.Count) {
-			GameObject laserSegment = (GameObject)PoolManager.Pools["Spawns"].Spawn(laserSegmentSpawn.transform, Vector3.zero, Quaternion.identity).gameObject;
+			GameObject laserSegment = PoolManager.Pools["Spawns"].Spawn(laserSegmentSpawn.transform, Vector3.zero, Quaternion.identity).gameObject;
 			laserRenderer = laserSegment.GetComponent<LineRenderer>();
 			_laserRenderers.Add(laserRenderer);
 		} else {
