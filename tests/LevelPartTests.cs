@@ -1,4 +1,4 @@
-// Level parts (issue 6): laser, mirrors, switches, portals, treadmill, blocks and walls, played in the start's levels.
+// Level parts: laser, mirrors, switches, portals, treadmill, blocks and walls, played in the start's levels.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// The menu and level select jobs (issue 4), driven through the start's scenes as typed commands.
+// The menu and level select jobs, driven through the start's scenes as typed commands.
 using System;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Issue 5: playing a level (start, tilt, hints, complete, buttons, pause, editor test, GameController's calls), through the start's scenes.
+// Playing a level (start, tilt, hints, complete, buttons, pause, editor test, GameController's calls), through the start's scenes.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 7: the app services (start-up, device, interface size, language, internet, progress, sound, leaving) through the start.
+// The app services (start-up, device, interface size, language, internet, progress, sound, leaving) through the start.
 using System;
 using UnityEngine;
 using Xunit;

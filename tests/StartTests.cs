@@ -1,4 +1,4 @@
-// The start (issue 3) and the game's own added classes that every job runs through (issue 2).
+// The start and the game's own added classes that every job runs through.
 using UnityEngine;
 using Xunit;
 
